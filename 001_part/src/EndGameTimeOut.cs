@@ -1,0 +1,25 @@
+using UnityEngine;
+using System;
+
+[System.Serializable]
+public class EndGameTimeout : MonoBehaviour
+{
+    public Texture2D scoreBoard;
+
+    public void Start()
+    {
+        // The score board stays up for 12 seconds, then the main menu loads.
+        this.Invoke("callEnd", 12);
+    }
+
+    public void OnGUI()
+    {
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((int)0, (int)0, (int)UnityEngine.Screen.width, (int)UnityEngine.Screen.height), (UnityEngine.Texture)this.scoreBoard);
+    }
+
+    public void callEnd()
+    {
+        GameManager.gotoMainMenu();
+    }
+
+}
