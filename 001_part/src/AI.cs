@@ -55,10 +55,13 @@ public class AI : MonoBehaviour
 		
 		waypointPosition = transform.position;
 		command = "Stay";
-		// Re-picks the waypoint every 0.4 s for the unit's whole life.
+		StartCoroutine(Patrol());
+		// Re-picks the waypoint and looks for a target every 0.4 s for the unit's whole life;
+		// a walk order ignores targets.
 		while(true) //loop never to exit
 		{
 			FindPoint(curpoint);
+			cst = command != "Walk" && CanSeeTarget();
 			yield return new WaitForSeconds(0.4f);
 		}
 	}
@@ -101,7 +104,11 @@ public class AI : MonoBehaviour
 		
 		while(true)
 		{
-			MoveTowards(waypointPosition);
+			// A seen target is attacked until AttackPlayer gives up, then the patrol goes on.
+			if (cst)
+				yield return StartCoroutine(AttackPlayer());
+			else
+				MoveTowards(waypointPosition);
 			yield return null;
 		}
 	}

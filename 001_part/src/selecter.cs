@@ -90,10 +90,10 @@ public class selecter : MonoBehaviour {
 						Vector3 pos = calcpos(hit.point, ii, groupwidth, groupscale, gos.Length);
 						if(Input.GetKey("q")) {
 							GO.GetComponent<AI>().command = "AtackWalk";
-							GO.GetComponent<AI_path>().startFind(GO.transform.position,pos,margin);			
+							GO.GetComponent<AI_path>().StartCoroutine(GO.GetComponent<AI_path>().startFind(GO.transform.position,pos,margin));			
 						} else {
 							GO.GetComponent<AI>().command = "Walk";
-							GO.GetComponent<AI_path>().startFind(GO.transform.position,pos,margin);
+							GO.GetComponent<AI_path>().StartCoroutine(GO.GetComponent<AI_path>().startFind(GO.transform.position,pos,margin));
 						}
 					}
 				}

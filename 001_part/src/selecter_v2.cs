@@ -89,10 +89,10 @@ public class selecter_v2 : MonoBehaviour {
 						Vector3 pos = calcpos(hit.point, ii, groupwidth, groupscale, gos.Length);
 						if(Input.GetKey("q")) {
 							GO.GetComponent<AI>().command = "AtackWalk";
-							GO.GetComponent<AI_pathfinding>().NewPath(GO.transform.position,pos);			
+							GO.GetComponent<AI_pathfinding>().StartCoroutine(GO.GetComponent<AI_pathfinding>().NewPath(GO.transform.position,pos));			
 						} else {
 							GO.GetComponent<AI>().command = "Walk";
-							GO.GetComponent<AI_pathfinding>().NewPath(GO.transform.position,pos);
+							GO.GetComponent<AI_pathfinding>().StartCoroutine(GO.GetComponent<AI_pathfinding>().NewPath(GO.transform.position,pos));
 						}
 					}
 				}

@@ -1,0 +1,5 @@
+// PLACEHOLDER: the RTS prototype's scene; being written.
+public static class RtsScene
+{
+    public static void Build() { }
+}

@@ -1,0 +1,5 @@
+// PLACEHOLDER: the tank game's scenes; being written.
+public static class TankScenes
+{
+    public static void Build(int level) { }
+}
