@@ -533,9 +533,23 @@ namespace UnityEngine
         {
             MethodInfo m = FindMethod(c.GetType(), name);
             if (m == null) return null;
-            object result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
-            if (result is IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
-            return result;
+            try
+            {
+                object result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
+                if (result is IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
+                return result;
+            }
+            catch (TargetInvocationException e)
+            {
+                // Like the engine: a script's exception is logged and the frame goes on.
+                LogException(e.InnerException, c.GetType().Name + "." + name);
+                return null;
+            }
+        }
+
+        internal static void LogException(Exception e, string where)
+        {
+            Debug.LogError(e.GetType().Name + ": " + e.Message + " (in " + where + ")");
         }
 
         internal static bool Send(IEnumerable<Component> targets, string name, object arg)
@@ -657,7 +671,8 @@ namespace UnityEngine
             {
                 if (c.owner.destroyed || !c.owner.gameObject.inScene) { c.done = true; coroutines.Remove(c); continue; }
                 if (!c.Ready(endOfFrame)) continue;
-                c.Step();
+                try { c.Step(); }
+                catch (Exception e) { c.done = true; LogException(e, c.owner.GetType().Name + " coroutine"); }
                 if (c.done) coroutines.Remove(c);
             }
         }

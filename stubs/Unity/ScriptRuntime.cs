@@ -299,274 +299,69 @@ namespace Boo.Lang.Runtime
     public static class RuntimeServices
     {
         /// <summary>
-        /// Boo's == on untyped values. A destroyed UnityEngine.Object counts as null, numbers of
-        /// different types compare by value, strings by content.
+        /// Boo's == on untyped values: a destroyed UnityEngine.Object counts as null, numbers of
+        /// different types compare by value.
         /// </summary>
         public static bool EqualityOperator(object a, object b)
         {
-            if (a == null && b == null) return true;
-            if (a == null) return IsNullLike(b);
-            if (b == null) return IsNullLike(a);
-
-            global::UnityEngine.Object ua = a as global::UnityEngine.Object;
-            global::UnityEngine.Object ub = b as global::UnityEngine.Object;
-            if (!ReferenceEquals(ua, null) && !ReferenceEquals(ub, null)) return ua == ub;
-
-            if (IsNumeric(a) && IsNumeric(b)) return CompareNumbers(a, b) == 0;
-
-            string sa = a as string;
-            string sb = b as string;
-            if (sa != null || sb != null) return sa != null && sb != null && string.Equals(sa, sb, StringComparison.Ordinal);
-
-            MethodInfo equality = FindOperator("op_Equality", a, b);
-            if (equality != null) return (bool)equality.Invoke(null, new object[] { a, b });
-
+            if (a is global::UnityEngine.Object || b is global::UnityEngine.Object || a == null || b == null)
+                return (a as global::UnityEngine.Object) == (b as global::UnityEngine.Object) && IsNullOrObject(a) && IsNullOrObject(b);
+            if (IsNumeric(a) && IsNumeric(b)) return ToDouble(a) == ToDouble(b);
             return a.Equals(b);
         }
 
-        /// <summary>
-        /// Boo's + on untyped values: concatenation when either side is a string, numeric addition
-        /// for numbers, a user-defined operator if there is one, and concatenation otherwise.
-        /// </summary>
+        /// <summary>Boo's + on untyped values: numbers add, anything else is joined as text.</summary>
         public static object op_Addition(object a, object b)
         {
-            if (a is string || b is string) return Concatenate(a, b);
-            if (IsNumeric(a) && IsNumeric(b)) return Arithmetic("op_Addition", a, b);
-            if (a != null && b != null)
-            {
-                MethodInfo op = FindOperator("op_Addition", a, b);
-                if (op != null) return op.Invoke(null, new object[] { a, b });
-            }
-            return Concatenate(a, b);
+            if (IsNumeric(a) && IsNumeric(b)) return InvokeBinaryOperator("op_Addition", a, b);
+            return ToText(a) + ToText(b);
         }
 
-        /// <summary>
-        /// Converts value to toType: returned as is when it already fits (or is null), converted when
-        /// both are numeric, otherwise an InvalidCastException.
-        /// </summary>
         public static object Coerce(object value, Type toType)
         {
-            if (toType == null) throw new ArgumentNullException("toType");
             if (value == null || toType.IsInstanceOfType(value)) return value;
-
-            if (IsNumeric(value))
-            {
-                if (toType.IsEnum) return Enum.ToObject(toType, Convert.ChangeType(value, Enum.GetUnderlyingType(toType), CultureInfo.InvariantCulture));
-                if (IsNumericType(toType)) return Convert.ChangeType(value, toType, CultureInfo.InvariantCulture);
-            }
-
-            MethodInfo conversion = FindConversion(value.GetType(), toType);
-            if (conversion != null) return conversion.Invoke(null, new object[] { value });
-
+            if (IsNumeric(value)) return Convert.ChangeType(value, toType, CultureInfo.InvariantCulture);
             throw new InvalidCastException("Cannot cast " + value.GetType().FullName + " to " + toType.FullName + ".");
         }
 
         /// <summary>Reads a public instance property or field by name.</summary>
         public static object GetProperty(object target, string name)
         {
-            if (target == null) throw new NullReferenceException("Cannot read '" + name + "' of null.");
-            const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                PropertyInfo property = t.GetProperty(name, flags);
-                if (property != null && property.GetIndexParameters().Length == 0 && property.CanRead)
-                    return property.GetValue(target, null);
-                FieldInfo field = t.GetField(name, flags);
-                if (field != null) return field.GetValue(target);
-            }
-            throw new MissingMemberException(target.GetType().FullName, name);
+            PropertyInfo property = target.GetType().GetProperty(name);
+            if (property != null) return property.GetValue(target, null);
+            return target.GetType().GetField(name).GetValue(target);
         }
 
-        /// <summary>
-        /// Applies a binary operator by its method name. Numbers use op_Addition, op_Subtraction,
-        /// op_Multiply, op_Division (and op_Modulus): int when both sides are int, double when
-        /// either is floating point. Other operands use a user-defined static operator method.
-        /// </summary>
+        /// <summary>Arithmetic on boxed numbers: int when both sides are int, double otherwise.</summary>
         public static object InvokeBinaryOperator(string operatorName, object lhs, object rhs)
         {
-            if (operatorName == "op_Addition" && (lhs is string || rhs is string)) return Concatenate(lhs, rhs);
-            if (IsNumeric(lhs) && IsNumeric(rhs) && IsArithmeticName(operatorName)) return Arithmetic(operatorName, lhs, rhs);
-
-            MethodInfo op = FindOperator(operatorName, lhs, rhs);
-            if (op != null) return op.Invoke(null, new object[] { lhs, rhs });
-
-            string left = lhs == null ? "null" : lhs.GetType().FullName;
-            string right = rhs == null ? "null" : rhs.GetType().FullName;
-            throw new MissingMethodException("No operator " + operatorName + " for " + left + " and " + right + ".");
+            double x = ToDouble(lhs), y = ToDouble(rhs), r;
+            switch (operatorName)
+            {
+                case "op_Addition": r = x + y; break;
+                case "op_Subtraction": r = x - y; break;
+                case "op_Multiply": r = x * y; break;
+                case "op_Division": r = lhs is int && rhs is int ? Math.Truncate(x / y) : x / y; break;
+                default: throw new MissingMethodException("No operator " + operatorName);
+            }
+            if (lhs is int && rhs is int) return (int)r;
+            return r;
         }
 
-        static bool IsNullLike(object o)
+        static bool IsNullOrObject(object o) { return o == null || o is global::UnityEngine.Object; }
+
+        static bool IsNumeric(object o)
         {
-            global::UnityEngine.Object uo = o as global::UnityEngine.Object;
-            return !ReferenceEquals(uo, null) && uo == null;
+            return o is int || o is float || o is double || o is long || o is short || o is byte;
         }
 
-        static string Concatenate(object a, object b)
-        {
-            return ToText(a) + ToText(b);
-        }
+        static double ToDouble(object o) { return Convert.ToDouble(o, CultureInfo.InvariantCulture); }
 
         static string ToText(object o)
         {
             if (o == null) return "";
-            IFormattable formattable = o as IFormattable;
-            if (formattable != null && IsNumeric(o)) return formattable.ToString(null, CultureInfo.InvariantCulture);
+            if (IsNumeric(o)) return ((IFormattable)o).ToString(null, CultureInfo.InvariantCulture);
             return o.ToString();
-        }
-
-        static bool IsNumeric(object o)
-        {
-            return o != null && IsNumericType(o.GetType());
-        }
-
-        static bool IsNumericType(Type t)
-        {
-            switch (Type.GetTypeCode(t))
-            {
-                case TypeCode.SByte:
-                case TypeCode.Byte:
-                case TypeCode.Int16:
-                case TypeCode.UInt16:
-                case TypeCode.Int32:
-                case TypeCode.UInt32:
-                case TypeCode.Int64:
-                case TypeCode.UInt64:
-                case TypeCode.Single:
-                case TypeCode.Double:
-                case TypeCode.Decimal:
-                    return !t.IsEnum;
-                default:
-                    return false;
-            }
-        }
-
-        static bool IsFloating(object o)
-        {
-            return o is float || o is double;
-        }
-
-        static bool IsSmallInteger(object o)
-        {
-            return o is int || o is short || o is ushort || o is byte || o is sbyte;
-        }
-
-        static bool IsArithmeticName(string name)
-        {
-            return name == "op_Addition" || name == "op_Subtraction" || name == "op_Multiply"
-                || name == "op_Division" || name == "op_Modulus";
-        }
-
-        static int CompareNumbers(object a, object b)
-        {
-            if (a is decimal || b is decimal)
-                return decimal.Compare(Convert.ToDecimal(a, CultureInfo.InvariantCulture), Convert.ToDecimal(b, CultureInfo.InvariantCulture));
-            if (IsFloating(a) || IsFloating(b))
-                return Convert.ToDouble(a, CultureInfo.InvariantCulture).CompareTo(Convert.ToDouble(b, CultureInfo.InvariantCulture));
-            if (a is ulong || b is ulong)
-                return decimal.Compare(Convert.ToDecimal(a, CultureInfo.InvariantCulture), Convert.ToDecimal(b, CultureInfo.InvariantCulture));
-            return Convert.ToInt64(a, CultureInfo.InvariantCulture).CompareTo(Convert.ToInt64(b, CultureInfo.InvariantCulture));
-        }
-
-        /// <summary>
-        /// Numeric arithmetic: decimal if either side is decimal, double if either is floating
-        /// point, int if both are int-sized integers, long otherwise.
-        /// </summary>
-        static object Arithmetic(string name, object a, object b)
-        {
-            if (a is decimal || b is decimal)
-            {
-                decimal x = Convert.ToDecimal(a, CultureInfo.InvariantCulture);
-                decimal y = Convert.ToDecimal(b, CultureInfo.InvariantCulture);
-                switch (name)
-                {
-                    case "op_Addition": return x + y;
-                    case "op_Subtraction": return x - y;
-                    case "op_Multiply": return x * y;
-                    case "op_Division": return x / y;
-                    default: return x % y;
-                }
-            }
-            if (IsFloating(a) || IsFloating(b))
-            {
-                double x = Convert.ToDouble(a, CultureInfo.InvariantCulture);
-                double y = Convert.ToDouble(b, CultureInfo.InvariantCulture);
-                switch (name)
-                {
-                    case "op_Addition": return x + y;
-                    case "op_Subtraction": return x - y;
-                    case "op_Multiply": return x * y;
-                    case "op_Division": return x / y;
-                    default: return x % y;
-                }
-            }
-            if (IsSmallInteger(a) && IsSmallInteger(b))
-            {
-                int x = Convert.ToInt32(a, CultureInfo.InvariantCulture);
-                int y = Convert.ToInt32(b, CultureInfo.InvariantCulture);
-                switch (name)
-                {
-                    case "op_Addition": return x + y;
-                    case "op_Subtraction": return x - y;
-                    case "op_Multiply": return x * y;
-                    case "op_Division": return x / y;
-                    default: return x % y;
-                }
-            }
-            long lx = Convert.ToInt64(a, CultureInfo.InvariantCulture);
-            long ly = Convert.ToInt64(b, CultureInfo.InvariantCulture);
-            switch (name)
-            {
-                case "op_Addition": return lx + ly;
-                case "op_Subtraction": return lx - ly;
-                case "op_Multiply": return lx * ly;
-                case "op_Division": return lx / ly;
-                default: return lx % ly;
-            }
-        }
-
-        /// <summary>
-        /// Finds a public static two-argument method with the given name, declared on the left or
-        /// right operand's type (or their base types), that accepts both operands.
-        /// </summary>
-        static MethodInfo FindOperator(string name, object lhs, object rhs)
-        {
-            List<Type> owners = new List<Type>();
-            if (lhs != null) owners.Add(lhs.GetType());
-            if (rhs != null && (lhs == null || rhs.GetType() != lhs.GetType())) owners.Add(rhs.GetType());
-            foreach (Type owner in owners)
-            {
-                foreach (MethodInfo method in owner.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy))
-                {
-                    if (method.Name != name) continue;
-                    ParameterInfo[] parameters = method.GetParameters();
-                    if (parameters.Length != 2) continue;
-                    if (Accepts(parameters[0].ParameterType, lhs) && Accepts(parameters[1].ParameterType, rhs)) return method;
-                }
-            }
-            return null;
-        }
-
-        static bool Accepts(Type parameterType, object value)
-        {
-            if (value == null) return !parameterType.IsValueType || Nullable.GetUnderlyingType(parameterType) != null;
-            return parameterType.IsInstanceOfType(value);
-        }
-
-        /// <summary>Finds a user-defined op_Implicit or op_Explicit from a value's type to toType.</summary>
-        static MethodInfo FindConversion(Type fromType, Type toType)
-        {
-            Type[] owners = new Type[] { fromType, toType };
-            foreach (Type owner in owners)
-            {
-                foreach (MethodInfo method in owner.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy))
-                {
-                    if (method.Name != "op_Implicit" && method.Name != "op_Explicit") continue;
-                    if (!toType.IsAssignableFrom(method.ReturnType)) continue;
-                    ParameterInfo[] parameters = method.GetParameters();
-                    if (parameters.Length == 1 && parameters[0].ParameterType.IsAssignableFrom(fromType)) return method;
-                }
-            }
-            return null;
         }
     }
 }
