@@ -19,7 +19,6 @@ public class WaypointManager : MonoBehaviour
 	
 	/// <summary>
 	/// Called from each Waypoint's Awake, so the static lists fill before Start runs initWaypoints.
-	/// They are never cleared.
 	/// </summary>
 	public static void  addArea ( Waypoint waypoint  ){
 		waypoints.Push(waypoint);
@@ -94,6 +93,9 @@ public class WaypointManager : MonoBehaviour
 
 	public void  Start (){
 		tankTransform = tank.transform;
+		// The static lists outlive a level load: drop the waypoints destroyed with the last scene.
+		for (int i = waypoints.length - 1; i >= 0; i--) if (!(Waypoint)waypoints[i]) waypoints.RemoveAt(i);
+		for (int i = returnPoints.length - 1; i >= 0; i--) if (!(Waypoint)returnPoints[i]) returnPoints.RemoveAt(i);
 		initWaypoints();
 	}
 
