@@ -104,10 +104,11 @@ public class AI : MonoBehaviour
 		
 		while(true)
 		{
-			// A seen target is attacked until AttackPlayer gives up, then the patrol goes on.
+			// A seen target is attacked until AttackPlayer gives up, then the patrol goes on. An
+			// attack order holds the unit, since arriving at its point would reset the command.
 			if (cst)
 				yield return StartCoroutine(AttackPlayer());
-			else
+			else if (command != "Atack")
 				MoveTowards(waypointPosition);
 			yield return null;
 		}

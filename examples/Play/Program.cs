@@ -15,7 +15,9 @@ public static class Program
         bool rts = args.Length > 0 && args[0] == "rts";
         string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
         Host.Reset(Path.Combine(home, ".tankgame-prefs"));
-        Host.OnLog = Console.WriteLine;
+        string last = null;
+        // Like the engine console's collapse: a line repeated straight after itself prints once.
+        Host.OnLog = l => { if (l != last) Console.WriteLine(l); last = l; };
         Host.SceneBuilder = rts ? n => RtsScene.Build() : TankScenes.Build;
         Host.LoadScene(0);
         string line;
@@ -28,6 +30,8 @@ public static class Program
             switch (w[0])
             {
                 case "press": Host.Press(all); break;
+                case "down": Host.Hold(all); Host.Frame(1 / 60f); break;
+                case "up": Host.Release(all); Host.Frame(1 / 60f); break;
                 case "hold": Host.Hold(allButLast); Host.Run(F(w[w.Length - 1])); Host.Release(allButLast); Host.Frame(1 / 60f); break;
                 case "axis":
                     string axis = string.Join(" ", w.Skip(1).Take(w.Length - 3));

@@ -579,8 +579,9 @@ namespace UnityEngine
 
         internal static void Broadcast(string message)
         {
+            // Start comes before the first Update: one made during this frame waits for the next.
             foreach (MonoBehaviour b in Active())
-                if (!b.destroyed && b.enabled && b.gameObject.inScene) Call(b, message);
+                if (!b.destroyed && b.enabled && b.gameObject.inScene && !pendingStart.Contains(b)) Call(b, message);
         }
 
         internal static void Reset()

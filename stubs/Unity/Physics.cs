@@ -43,7 +43,7 @@ namespace UnityEngine
         internal virtual Vector3 localCenter { get { return Vector3.zero; } }
         internal virtual Vector3 localSize { get { return Vector3.one; } }
 
-        public Bounds bounds
+        public virtual Bounds bounds
         {
             get
             {
@@ -87,6 +87,16 @@ namespace UnityEngine
         Vector3 fall;
         internal override Vector3 localCenter { get { return center; } }
         internal override Vector3 localSize { get { return new Vector3(radius * 2, height, radius * 2); } }
+
+        // An upright capsule: turning the object about its y axis leaves its box as it is.
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return new Bounds(transform.TransformPoint(center), new Vector3(radius * 2 * s.x, height * s.y, radius * 2 * s.z));
+            }
+        }
 
         public bool SimpleMove(Vector3 speed)
         {
