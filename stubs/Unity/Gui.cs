@@ -92,7 +92,7 @@ namespace UnityEngine
         public static int depth;
         public static Matrix4x4 matrix = Matrix4x4.identity;
         internal static List<GuiDraw> draws = new List<GuiDraw>();
-        static Stack<Vector2> groups = new Stack<Vector2>();
+        static Stack<Rect> groups = new Stack<Rect>();
 
         internal static void BeginFrame()
         {
@@ -109,11 +109,21 @@ namespace UnityEngine
             groups.Clear();
         }
 
+        // Inside a group a rectangle is placed from the group's corner and clipped to the group.
+        static Rect InGroup(Rect r)
+        {
+            if (groups.Count == 0) return r;
+            Rect g = groups.Peek();
+            float x0 = Mathf.Clamp(g.x + r.x, g.x, g.xMax), x1 = Mathf.Clamp(g.x + r.xMax, g.x, g.xMax);
+            float y0 = Mathf.Clamp(g.y + r.y, g.y, g.yMax), y1 = Mathf.Clamp(g.y + r.yMax, g.y, g.yMax);
+            return new Rect(x0, y0, x1 - x0, y1 - y0);
+        }
+
         internal static Rect ToScreen(Rect r)
         {
-            Vector2 offset = groups.Count > 0 ? groups.Peek() : new Vector2(0, 0);
-            Vector3 a = matrix.MultiplyPoint3x4(new Vector3(r.x + offset.x, r.y + offset.y, 0));
-            Vector3 b = matrix.MultiplyPoint3x4(new Vector3(r.x + offset.x + r.width, r.y + offset.y + r.height, 0));
+            r = InGroup(r);
+            Vector3 a = matrix.MultiplyPoint3x4(new Vector3(r.x, r.y, 0));
+            Vector3 b = matrix.MultiplyPoint3x4(new Vector3(r.xMax, r.yMax, 0));
             return new Rect(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Abs(b.x - a.x), Mathf.Abs(b.y - a.y));
         }
 
@@ -143,8 +153,7 @@ namespace UnityEngine
 
         public static void BeginGroup(Rect position)
         {
-            Vector2 offset = groups.Count > 0 ? groups.Peek() : new Vector2(0, 0);
-            groups.Push(offset + new Vector2(position.x, position.y));
+            groups.Push(InGroup(position));
         }
 
         public static void EndGroup() { groups.Pop(); }
