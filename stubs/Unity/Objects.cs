@@ -164,7 +164,6 @@ namespace UnityEngine
             }
         }
 
-        public GameObject gameObject { get { return this; } }
 
         public Component AddComponent(Type type)
         {
@@ -348,8 +347,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
