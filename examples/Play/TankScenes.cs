@@ -301,6 +301,7 @@ public static class TankScenes
         ts.shotSound = Clip("turretShot");
         ts.hitEffect = hit;
         ts.deathModel = DeathModel("TurretDeath");
+        Obj("ExplosionCenter", 0, 0, 0, ts.deathModel.transform.Find("Pieces").gameObject);
         Rend(Obj("Turret_Gun", 0, 0, 0, tur), "turretGun");
 
         // Energy pad ahead of the tank.

@@ -122,9 +122,10 @@ namespace UnityEngine
         internal static Rect ToScreen(Rect r)
         {
             r = InGroup(r);
-            Vector3 a = matrix.MultiplyPoint3x4(new Vector3(r.x, r.y, 0));
-            Vector3 b = matrix.MultiplyPoint3x4(new Vector3(r.xMax, r.yMax, 0));
-            return new Rect(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Abs(b.x - a.x), Mathf.Abs(b.y - a.y));
+            Bounds b = new Bounds(matrix.MultiplyPoint3x4(new Vector3(r.x, r.y, 0)), Vector3.zero);
+            for (int i = 1; i < 4; i++)
+                b.Encapsulate(matrix.MultiplyPoint3x4(new Vector3((i & 1) == 0 ? r.x : r.xMax, (i & 2) == 0 ? r.y : r.yMax, 0)));
+            return new Rect(b.min.x, b.min.y, b.size.x, b.size.y);
         }
 
         static void Record(string kind, Rect r, string text, Texture texture)

@@ -31,7 +31,7 @@ namespace UnityEngine
             float distance = Vector3.Distance(transform.position, explosionPosition);
             if (explosionRadius > 0 && distance > explosionRadius) return;
             float falloff = explosionRadius > 0 ? 1 - distance / explosionRadius : 1;
-            velocity += dir.normalized * explosionForce * falloff / mass;
+            force += dir.normalized * explosionForce * falloff;
         }
     }
 
@@ -188,12 +188,14 @@ namespace UnityEngine
         }
 
         // Moves the collider's object along one axis, undoing the move if it would push the solid
-        // collider into another solid one; returns the collider in the way, if any.
+        // collider into another solid one, or deeper into one it already overlaps; returns the
+        // collider in the way, if any.
         internal static Collider MoveAxis(Collider c, int axis, float amount)
         {
             if (amount == 0) return null;
             Transform t = c.transform;
             Vector3 before = t.position;
+            Bounds was = c.bounds;
             t.position = before + Axis(axis, amount);
             if (c.isTrigger) return null;
             Bounds mine = c.bounds;
@@ -201,11 +203,19 @@ namespace UnityEngine
             {
                 if (other.isTrigger || SameBody(c, other) || ignored.Contains(Key(c, other))) continue;
                 if (!Overlap(mine, other.bounds)) continue;
+                if (Overlap(was, other.bounds) && Depth(mine, other.bounds, axis) <= Depth(was, other.bounds, axis) + 0.0001f) continue;
                 blocked[Key(c, other)] = ContactBetween(mine, other.bounds);
                 t.position = before;
                 return other;
             }
             return null;
+        }
+
+        // How far two boxes overlap along one axis.
+        static float Depth(Bounds a, Bounds b, int axis)
+        {
+            Vector3 n = Axis(axis, 1);
+            return Mathf.Min(Vector3.Dot(a.max, n), Vector3.Dot(b.max, n)) - Mathf.Max(Vector3.Dot(a.min, n), Vector3.Dot(b.min, n));
         }
 
         internal static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }

@@ -296,6 +296,7 @@ public class TankTests
         Assert.False(G("Turret"));
         Assert.Equal(500, GameManager.playerOneScore);
         Assert.Equal(1, Count("TurretDeath(Clone)"));
+        Assert.Contains("EP: (34.0, 0.0, 4.0)", Host.Log); // the wreck blows apart from its own centre
     }
 
     [Fact]
