@@ -48,11 +48,11 @@ public class AI_path : MonoBehaviour
 		if(Vector3.Distance(fpos,pos)<minimumdistance)
 		{
 			// When a detour target has been reached, the search continues toward the saved final
-			// target (contwith). It then falls through to raycast again from the same point.
+			// target (contwith).
 			if(contwith!=Vector3.zero) {
 			findPath(fpos,contwith,margin,Vector3.zero);
 			}
-			else return;
+			return;
 		}
 		
 		RaycastHit[] hits = null;
@@ -64,13 +64,14 @@ public class AI_path : MonoBehaviour
 		{
 			Debug.DrawLine(fpos,pos,Color.green);
 			points.Add(pos);
-			// pathlength is cleared only in debug mode. Otherwise every clear segment adds the
-			// whole path length again.
-			if(debugg)pathlength = 0;
+			// pathlength is cleared, so every clear segment sums the whole path once.
+			pathlength = 0;
 			for(int i=0;i<points.length-1; i++)
 			{
 				pathlength += Vector3.Distance((Vector3)points[i],(Vector3)points[i+1]);
 			}
+			// A detour target reached, the path goes on to the saved final target.
+			if(contwith!=Vector3.zero) findPath(pos,contwith,margin,Vector3.zero);
 		}
 		else
 		{
@@ -156,6 +157,7 @@ public class AI_path : MonoBehaviour
 			// When no corner is visible, the path recurses toward the best partial corner and
 			// carries pos as the next target.
 			Vector3 cpoint = findpossiblepoints(pos,fpos,tg,cubep);
+			if(cpoint==Vector3.zero) return Vector3.zero;
 			findPath(fpos,cpoint,margin,pos);
 			return Vector3.one;
 		}

@@ -169,7 +169,7 @@ public class AI_pathfinding : MonoBehaviour
 	CalcPath(start, end, tempID, moveNext);
 	}
 	/// <summary>
-	/// moveNext acts as a stack of pending goals. If it holds any, its last element replaces end.
+	/// moveNext acts as a stack of pending goals, taken up once end is reached.
 	/// </summary>
 	public IEnumerator StartPathAdd(Vector3 start, Vector3 end, path addFrom, Vector3[] moveNext)
 	{
@@ -178,12 +178,6 @@ public class AI_pathfinding : MonoBehaviour
 		yield break;
 	}
 	activePaths +=  1;
-	if ( moveNext.Length > 0 )
-	{
-		var  tempCVector  =  new Array(moveNext);
-		end  =  (Vector3)tempCVector.Pop();
-		moveNext  =  (Vector3[])tempCVector.ToBuiltin(typeof(Vector3));
-	}
 	var  tempPath  =  new path(addFrom.points, addFrom.splits);
 	// Unlike StartPath, this appends start, so the new branch records the corner it branches to.
 	var  tempVector  =  new Array(tempPath.points);
@@ -239,7 +233,7 @@ public class AI_pathfinding : MonoBehaviour
 	{
 		var  temp  =  currentPath.points.Length;
 		// Three identical trailing points mean this branch re-added the same point twice. It steps
-		// back to the second-to-last point. Until some path completes, the cap is raised so that
+		// back to the point before them. Until some path completes, the cap is raised so that
 		// the retry still fits.
 		if ( (currentPath.points[(temp - 1)]  ==  currentPath.points[(temp - 2)]  &&  currentPath.points[(temp - 2)]  ==  currentPath.points[(temp - 3)]) )
 		{
@@ -248,7 +242,7 @@ public class AI_pathfinding : MonoBehaviour
 				maxPathsTMP +=  1;
 			}
 			Debug.LogError("Dead End : Turning back");
-			StartCoroutine(ContinuePathAdd(currentPath.points[(currentPath.points.Length - 2)], end, id, moveNext));
+			StartCoroutine(ContinuePathAdd(currentPath.points[Mathf.Max(currentPath.points.Length - 4, 0)], end, id, moveNext));
 			Debug.LogError("Stuck in loop");
 			return ;
 		}

@@ -148,6 +148,7 @@ public class AStar : MonoBehaviour
       
       //We add the start to open
       AStarNode currentNode = start;
+      currentNode.g = 0;
       currentNode.h = dist(start, goal);
       open.push(currentNode);
 
@@ -207,16 +208,16 @@ public class AStar : MonoBehaviour
             n.parent = currentNode;
             
             n.h = dist(n, goal);
-            n.g = currentNode.g;
+            n.g = currentNode.g + COST_ORTHOGONAL;
           }
           else
           {
-            double g = n.g + currentNode.g + n.h;
+            double g = currentNode.g + COST_ORTHOGONAL;
             
-            if (g < n.f) 
+            if (g < n.g) 
             {
                 n.parent = currentNode;
-                n.g = currentNode.g;
+                n.g = g;
             }
           }
         }
@@ -276,7 +277,6 @@ public class AStar : MonoBehaviour
           j++;
         }
         
-        solution.push(new Vector3(currentNode.x / mapScaled, 0, currentNode.y / mapScaled));
         lastSolution = solution;
         
         currentRecognizer.handlePath(solution);
@@ -411,7 +411,6 @@ public class AStar : MonoBehaviour
             currentNode = (AStarNode) xArray[y];
             if (currentNode.walkable) 
             {
-              currentNode.g += COST_ORTHOGONAL;
               list.push(currentNode);
             }
         }
@@ -423,7 +422,6 @@ public class AStar : MonoBehaviour
           currentNode = (AStarNode) xArray[y];
           if (currentNode.walkable) 
           {
-            currentNode.g += COST_ORTHOGONAL;
             list.push(currentNode);
           }
         }
@@ -435,7 +433,6 @@ public class AStar : MonoBehaviour
           currentNode = (AStarNode) xArray[y-1];
           if (currentNode.walkable) 
           {
-            currentNode.g += COST_ORTHOGONAL;
             list.push(currentNode);
           }
         }
@@ -447,7 +444,6 @@ public class AStar : MonoBehaviour
           currentNode = (AStarNode) xArray[y+1];
           if (currentNode.walkable) 
           {
-            currentNode.g += COST_ORTHOGONAL;
             list.push(currentNode);          
           }
         }

@@ -167,12 +167,12 @@ public class Commands {
 		
 		
 		public static bool playerOnePlayable(){
-			// A player on the last sector does not count as playable, so turns stop passing to
+			// A player past the last sector does not count as playable, so turns stop passing to
 			// them.
-			return playerOneLives > 0  && playerOneLevel < GameManager.numberOfLevels;
+			return playerOneLives > 0  && playerOneLevel <= GameManager.numberOfLevels;
 		}
 		public static bool playerTwoPlayable(){
-			return playerTwoLives > 0  && playerTwoLevel < GameManager.numberOfLevels;
+			return playerTwoLives > 0  && playerTwoLevel <= GameManager.numberOfLevels;
 		}
 		
 		public static void restart(){

@@ -80,8 +80,7 @@ public class LevelManager : MonoBehaviour
 		Array currentDestroyedTurrets = null;
 		
 		
-		// Any player other than 1 is treated as player two. In that branch the destroyed arrays
-		// stay null, so containsValue returns false and nothing is removed.
+		// Any player other than 1 is treated as player two.
 		if( GameManager.currentPlayer == 1 ) {
 			currentDestroyCount = GameManager.playerOneDestroyCount;
 			currentDestroyMDUCount = GameManager.playerOneMDUDestroyCount;
@@ -92,6 +91,8 @@ public class LevelManager : MonoBehaviour
 			currentDestroyCount = GameManager.playerTwoDestroyCount;
 			currentDestroyMDUCount = GameManager.playerTwoMDUDestroyCount;
 			currentDestroyTurretCount = GameManager.playerTwoTurretDestroyCount;
+			currentDestroyedRecognizers = GameManager.playerTwoDestroyedRecs;
+			currentDestroyedTurrets = GameManager.playerTwoDestroyedTurs;
 		}
 		
 		for( int i = 0; i < allRecognizers.length; i++ ){

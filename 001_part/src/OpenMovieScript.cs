@@ -11,7 +11,7 @@ public class OpenMovieScript : MonoBehaviour {
 	// Update is called once per frame
 	public void Update () {
 		// Pressing C skips the movie and fades back to the main menu.
-		if(Input.GetKey("c")){
+		if(Input.GetKeyDown("c")){
 			audio.Play();
 			GameManager.gotoMainMenu();
 		}

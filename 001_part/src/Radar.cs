@@ -17,7 +17,7 @@ public class Radar : MonoBehaviour {
 	public float mapScale = 0.4f;
 	public Vector2 mapCenter =  new Vector2(0,0);
 	
-	public float maxDist = 200;
+	public float maxDist = 80;
 	private EnergyBoost tmpEB;
 	
 	
@@ -107,8 +107,8 @@ public class Radar : MonoBehaviour {
 		dyBlip *= this.mapScale;
 		
 		
-		// Objects beyond maxDist are skipped; at the default scale 200 units maps to 80 radar
-		// units.
+		// Objects beyond maxDist are skipped; at the default scale 80 units maps to 32 radar
+		// units, the edge of the background.
 		if(curDist<=this.maxDist){
 		GUI.DrawTexture(new Rect(this.mapCenter.x + dxBlip,this.mapCenter.y +dyBlip, size,size), aTexture); 
 		}

@@ -74,7 +74,7 @@ public class RecognizerScript : MonoBehaviour
     
     public UnityEngine.AudioClip recognizerKillSound;
     
-    private float lastWaypointReached = Time.time;
+    private float lastWaypointReached = 0f;
     
     private UnityEngine.Transform thisTransform;
     
@@ -293,6 +293,7 @@ public class RecognizerScript : MonoBehaviour
             {
                 if (!tankController.getStuck())
                 {
+                    self_.enterAStarMode();
                 }
             }
         }
@@ -584,16 +585,16 @@ public class RecognizerScript : MonoBehaviour
     }
     
     /// <summary>
-    /// Callback with the A* result. It is ignored in chase mode, and in that case pathUpdating
-    /// stays set. Otherwise it schedules the next request in 8 seconds.
+    /// Callback with the A* result. It ends the request, and the result is ignored in chase mode.
+    /// Otherwise it schedules the next request in 8 seconds.
     /// </summary>
     public void handlePath(UnityScript.Lang.Array newPath)
     {
+        pathUpdating = false;
         if (chaseMode == CHASE)
         {
             return;
         }
-        pathUpdating = false;
         if (!((Boolean) (((Component)this).gameObject)))
         {
             return;

@@ -5,11 +5,10 @@ public class ScrollingUV : MonoBehaviour {
 	private Vector2 _offset = new Vector2(0,0);
 	
 	/// <summary>
-	/// The offset grows by a fixed amount every frame, so scroll speed follows frame rate rather
-	/// than seconds.
+	/// The offset grows by offsetPerSec every second, whatever the frame rate.
 	/// </summary>
 	public void Update () {
-	_offset += offsetPerSec;
+	_offset += offsetPerSec * Time.deltaTime;
 	// Writing to sharedMaterial scrolls every renderer that uses this material.
 	renderer.sharedMaterial.SetTextureOffset ("_MainTex", _offset);
 	}

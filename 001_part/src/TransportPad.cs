@@ -45,8 +45,9 @@ public class TransportPad : MonoBehaviour
             // The jump happens 1.5 s after entry unless the tank leaves first, because
             // OnTriggerExit cancels it.
             this.Invoke("transportTank", (float)1.5);
-            // Saved so the zoom can be rebuilt from, and restored to, the unscaled projection.
-            this.originalProjection = UnityEngine.Camera.main.projectionMatrix;
+            // Saved so the zoom can be rebuilt from, and restored to, the unscaled projection. While
+            // an earlier zoom still unwinds, the camera holds a scaled one, so the saved one stays.
+            if (this.transportElapsedTime <= 0) this.originalProjection = UnityEngine.Camera.main.projectionMatrix;
             this.inside = true;
             ((UnityEngine.AudioSource) this.GetComponent(typeof(UnityEngine.AudioSource))).PlayOneShot(this.transportStartSound);
         }

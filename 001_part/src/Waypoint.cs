@@ -87,7 +87,7 @@ public class Waypoint : MonoBehaviour
 					if(checkingWaypoint && checkingWaypoint == cachedRouteWaypoint){
 						continue;
 					}
-					float tempDist = 1000;
+					float tempDist = Vector3.Distance(cachedRouteWaypoint.transform.position, recognizer.tempWP.transform.position);
 					Debug.Log("DIST LESS? " + tempDist + ", " + lastDist);
 					if(tempDist < lastDist){
 						lastDist = tempDist;

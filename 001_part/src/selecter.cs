@@ -41,7 +41,7 @@ public class selecter : MonoBehaviour {
 			sel.height = Screen.height - mouse.y - sel.y;
 		}
 		
-		if(Input.GetKeyUp("mouse 0") && !Input.GetKey("left ctrl") && drag){
+		if(Input.GetKeyUp("mouse 0") && !Input.GetKey("left ctrl") && !Input.GetKey("right ctrl") && drag){
 			drag = false;
 			// A box wider or taller than 5 pixels in either direction counts as a drag; anything
 			// smaller is handled as a click.
@@ -61,7 +61,7 @@ public class selecter : MonoBehaviour {
 						} else {
 							//add
 							var bufgos = new List<GameObject>(gos);
-							bufgos.Add(hit.transform.gameObject);
+							if(!bufgos.Contains(hit.transform.gameObject)) bufgos.Add(hit.transform.gameObject);
 							hit.transform.gameObject.GetComponent<sel_cont>().selected = true;
 							gos = bufgos.ToArray();
 						}
@@ -161,7 +161,7 @@ public class selecter : MonoBehaviour {
 			
 			if(sel.Contains(pos)){
 				if(gos[i].GetComponent<sel_cont>().type == "Infantery") {
-					bufgos2.Add(gos[i]);
+					if(!bufgos2.Contains(gos[i])) bufgos2.Add(gos[i]);
 					gos[i].GetComponent<sel_cont>().selected = true;
 				} else if(gos[i].GetComponent<sel_cont>().type == "Building") {
 					overb = true;

@@ -595,6 +595,8 @@ namespace UnityEngine
 
         internal static void LoadNow(int level)
         {
+            // The old scene's objects go, and with them their components.
+            foreach (GameObject g in objects) foreach (Component c in g.components) c.destroyed = true;
             foreach (GameObject g in objects) g.destroyed = true;
             Reset();
             // Like a scene file: every object is built with its fields set before any Awake runs.

@@ -176,6 +176,22 @@ public class RtsTests
         Assert.Null(G("Unit2").GetComponent<AI_pathfinding>().pathsx);
         Host.Run(12);
         Assert.True(Flat(G("Unit2").transform.position, new Vector3(0, 0, 30)) < 1);
+
+        // A detour point already reached hands on to the final target, which ends the path.
+        AI_path ap = G("Unit2").GetComponent<AI_path>();
+        Vector3 from = new Vector3(-20, 1, 0), final = new Vector3(-20, 1, -20);
+        ap.points = new UnityScript.Lang.Array();
+        ap.points.Add(from);
+        ap.findPath(from, new Vector3(-19, 1, 0), 1, final);
+        Assert.Equal(new[] { from, final }, ap.points.ToBuiltin(typeof(Vector3)));
+
+        // Round a wall whose corners all hide: the detour by the best corner goes on to the end.
+        WallBehindPosts();
+        ap.StartCoroutine(ap.startFind(new Vector3(-60, 1, -40), new Vector3(-60, 1, -10), 1));
+        Host.Run(0.1f);
+        path = (Vector3[])ap.points.ToBuiltin(typeof(Vector3));
+        Assert.Equal(new Vector3(-60, 1, -10), path.Last());
+        AssertClear(path);
     }
 
     [Fact]
@@ -195,6 +211,12 @@ public class RtsTests
         Assert.Equal(G("Unit2").transform, Ai("Unit3").target);
         Assert.True(shell, "Unit3 fires at Unit2");
         Assert.True(Vector3.Angle(shell.transform.forward, G("Unit2").transform.position - shell.transform.position) < 1);
+        Assert.Equal(new[] { G("Unit3") }, Camera.main.GetComponent<selecter>().gos); // the attacker stays selected
+
+        // selecter_v2 took that click as a plain one; its right cmd click is the attack order.
+        Order(G("Unit1").transform.position, "mouse 0", "right cmd");
+        Assert.Equal("Atack", Ai("Unit2").command);
+        Assert.Equal(new[] { G("Unit2") }, Camera.main.GetComponent<selecter_v2>().gos);
     }
 
     [Fact]
@@ -214,6 +236,36 @@ public class RtsTests
         Host.Run(12);
         Assert.True(Flat(G("Unit1").transform.position, new Vector3(-7.5f, 0, 30)) < 1);
         Assert.True(Flat(G("Unit2").transform.position, new Vector3(-2.5f, 0, 30)) < 1);
+
+        // A branch goes round each side of a wall whose near corners hide behind posts.
+        WallBehindPosts();
+        AI_pathfinding finder = G("Unit2").GetComponent<AI_pathfinding>();
+        finder.StartCoroutine(finder.NewPath(new Vector3(-60, 1, -40), new Vector3(-60, 1, -10)));
+        Host.Run(1);
+        path[] complete = finder.pathsx.Where(p => p.complete).ToArray();
+        Assert.Equal(2, complete.Length);
+        Assert.Contains(complete, p => p.points.All(v => v.x <= -60));
+        Assert.Contains(complete, p => p.points.All(v => v.x >= -60));
+
+        // A branch stuck on one point three times turns back to the point before it.
+        Vector3 back = new Vector3(-80, 1, -40), stuck = new Vector3(-80, 1, -45);
+        int logged = Host.Log.Count;
+        finder.StartCoroutine(finder.StartPathAdd(stuck, new Vector3(-80, 1, -10), new path(new[] { back, stuck, stuck }, 0), new Vector3[0]));
+        Host.Run(0.5f);
+        Assert.Contains("Path Complete, Active paths 0", Host.Log.Skip(logged));
+        Assert.DoesNotContain(Host.Log.Skip(logged), l => l.StartsWith("Max Points Reached"));
+    }
+
+    // A wall across the way from (-60,1,-40) to (-60,1,-10), and two posts that hide its near corners.
+    static void WallBehindPosts()
+    {
+        Vector3[] at = { new Vector3(-60, 1, -30), new Vector3(-63.4f, 1, -35), new Vector3(-56.6f, 1, -35) };
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject box = new GameObject("Block") { layer = 9 };
+            box.transform.position = at[i];
+            box.AddComponent<BoxCollider>().size = i == 0 ? new Vector3(10, 2, 2) : new Vector3(1, 2, 1);
+        }
     }
 
     [Fact]

@@ -150,6 +150,15 @@ public class TankTests
         LevelManager lm = GameManager.currentLevelManager;
         Assert.Equal(new[] { 2, 1, 1 }, new[] { lm.recognizerCount, lm.mduCount, lm.turretCount });
         Assert.Equal(RecognizerScript.START_SPEED + RecognizerScript.SPEED_INCREASE, RecognizerScript.speed);
+
+        GameManager.currentPlayer = 2; // player two's own destroyed lists
+        GameManager.playerTwoDestroyedRecs.push(1);
+        GameManager.playerTwoDestroyedTurs.push(0);
+        Host.LoadScene(1);
+        Host.Run(0.1f);
+        Assert.True(G("Recognizer"));
+        Assert.False(G("Recognizer 2"));
+        Assert.False(G("Turret"));
     }
 
     [Fact]
@@ -202,6 +211,7 @@ public class TankTests
     public void TransportPadSendsATankThatStaysToAWalkableCell()
     {
         Begin(1);
+        Matrix4x4 unscaled = Camera.main.projectionMatrix;
         Put("Tank", 14, 4, 0);
         Host.Run(1.2f);
         Assert.Equal(new Vector3(14, 0, 4), Pos("Tank"));
@@ -212,6 +222,12 @@ public class TankTests
         Texture2D map = G("Recognizer").GetComponent<AStar>().mapTexture;
         Assert.Equal(0.4f, map.GetPixel(Mathf.RoundToInt(p.x / 2), Mathf.RoundToInt(p.z / 2)).a);
         Assert.Equal(1, Count("TransportArrival(Clone)"));
+
+        Put("Tank", 14, 4, 0); // back onto the pad while the zoom still unwinds, and off again
+        Host.Run(0.1f);
+        Put("Tank", 6, 4, 0);
+        Host.Run(2);
+        Assert.Equal(unscaled, Camera.main.projectionMatrix);
     }
 
     [Fact]
@@ -406,7 +422,13 @@ public class TankTests
         Assert.Null(d.getNextWaypoint(rs, null, null));
         Assert.True(rs.isBackTracking);
         Assert.Same(b, rs.tempWP);
+        Assert.Same(b, d.getNextWaypoint(rs, null, null)); // backtracking: the sibling nearer the return point
         Assert.Same(b, WaypointManager.getClosestReturnPoint(d));
+
+        Host.LoadScene(1); // a reload: the lists keep only the new scene's waypoints
+        Host.Run(0.1f);
+        Assert.Equal(new[] { 4, 2 }, new[] { WaypointManager.waypoints.length, WaypointManager.returnPoints.length });
+        Assert.Same(G("WaypointC").GetComponent<Waypoint>(), WaypointManager.closestWaypoint);
     }
 
     [Fact]
@@ -435,7 +457,7 @@ public class TankTests
         Assert.Equal(new Vector2(0.25f, 0.25f), G("EnergyPad").GetComponent<Renderer>().material.GetTextureScale("_MainTex"));
         Vector2 scroll = G("TransportPad").GetComponent<Renderer>().sharedMaterial.GetTextureOffset("_MainTex");
         Host.Run(1);
-        Assert.Equal(scroll.x + 0.6f, G("TransportPad").GetComponent<Renderer>().sharedMaterial.GetTextureOffset("_MainTex").x, 2);
+        Assert.Equal(scroll.x + 0.01f, G("TransportPad").GetComponent<Renderer>().sharedMaterial.GetTextureOffset("_MainTex").x, 2);
         Host.Click(512, 560);
         Host.Run(0.2f);
         Assert.True(Count("ShellArrow(Clone)") > 0);
@@ -505,13 +527,15 @@ public class TankTests
         Assert.Equal(2, GameManager.currentPlayer);
         Assert.Equal(2, GameManager.playerOneLevel);
         GameManager.playerOneLevel = 15;
+        Assert.True(GameManager.isEndGame(1));
+        GameManager.gotoNextLevel();
+        Assert.Equal(1, GameManager.currentPlayer); // player one still has the last sector to play
+        Assert.Equal(Commands.NEXT_LEVEL, GameManager.nextCommand);
         GameManager.gotoNextLevel();
         Assert.Equal(2, GameManager.currentPlayer);
-        Assert.Equal(Commands.NEXT_LEVEL, GameManager.nextCommand);
         GameManager.playerTwoLevel = 15;
         GameManager.gotoNextLevel();
         Assert.Equal(Commands.END_LEVEL, GameManager.nextCommand);
-        Assert.True(GameManager.isEndGame(1));
         GameManager.playerOneLevel = 3;
         GameManager.handleDeath(0);
         Assert.Equal(1, GameManager.currentPlayer);
@@ -619,6 +643,46 @@ public class TankTests
         Host.Run(0.1f);
         Assert.Contains("not found", Host.Log);
         Assert.Equal(1, astar.closed.length);
+
+        // Round a wall open at y 2: the goal costs the 8 steps of the shortest route, the same on a
+        // second search, and the route shows each of its points once.
+        Texture2D round = new Texture2D(5, 3);
+        for (int x = 0; x < 5; x++)
+            for (int y = 0; y < 3; y++) round.SetPixel(x, y, new Color(0, 0, 0, x == 2 && y < 2 ? 1 : 0.4f));
+        template.mapTexture = round;
+        template.debugMode = true;
+        template.debug_path = new Texture2D(1, 1) { name = "path" };
+        astar = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<AStar>();
+        for (int i = 0; i < 2; i++)
+        {
+            astar.StartCoroutine(astar.NewPath(new Vector2(0, 0), new Vector2(4, 0), rs));
+            Host.Run(0.1f);
+            AStarNode goal = (AStarNode)astar.closed[astar.closed.length - 1];
+            Assert.Equal(new[] { 4, 0 }, new[] { goal.x, goal.y });
+            Assert.Equal(8, goal.g);
+        }
+        Rect[] route = Host.Draws.Where(d => d.texture == "path").Select(d => d.rect).ToArray();
+        Assert.Equal(route.Distinct().Count(), route.Length);
+    }
+
+    [Fact]
+    public void ARecognizerThatLosesTheTankAfterAChaseAsksAStarAgain()
+    {
+        Begin(1);
+        RecognizerScript rs = G("Recognizer").GetComponent<RecognizerScript>();
+        rs.UpdatePath();
+        rs.enterChaseMode(); // sees the tank before A* answers
+        Host.Run(0.5f);
+        UnityScript.Lang.Array searched = rs.astarComponent.closed;
+        rs.enterAStarMode(); // loses it again
+        Host.Run(0.5f);
+        Assert.NotSame(searched, rs.astarComponent.closed);
+
+        Put("Tank", 28, 9, 0); // seen just in front, then gone into hiding far off
+        rs.enterChaseMode();
+        Put("Tank", 6, 30, 0);
+        TankController.isHidden = true;
+        Assert.True(RunUntil(() => rs.chaseMode == RecognizerScript.ASTAR, 4));
     }
 
     [Fact]
