@@ -149,6 +149,7 @@ public class AStar : MonoBehaviour
       //We add the start to open
       AStarNode currentNode = start;
       currentNode.g = 0;
+      currentNode.parent = null;
       currentNode.h = dist(start, goal);
       open.push(currentNode);
 
@@ -175,8 +176,8 @@ public class AStar : MonoBehaviour
         //Getting the node with the lowest f function
         foreach (AStarNode node in open) 
         { 
-          // The strict less-than keeps the earliest node in open when f values tie.
-          if (lowestF != null && node.f < lowestF.f || lowestF == null) {
+          // On a tie in f the node nearer the goal wins, then the earliest in open.
+          if (lowestF != null && node.f < lowestF.f || lowestF == null || node.f == lowestF.f && node.h < lowestF.h) {
             lowestFIndex = index;
             lowestF = node;
           }

@@ -53,13 +53,14 @@ public class LevelStatsGUI : MonoBehaviour
                 this.showGameCompleteScreen = true;
                 return;
             }
-            // Multiplayer ends when both players are out of lives or both have finished. Single
-            // player ends when player one is out of lives or has finished.
+            // Multiplayer ends when both players are out of lives or neither can play on; a player
+            // still to play the last sector keeps a turn. Single player ends when player one is out
+            // of lives or has finished.
             bool endGame = false;
             if (GameManager.multiplayer)
             {
                 if (GameManager.playerOneLives == 0 && GameManager.playerTwoLives == 0) endGame = true;
-                if (GameManager.isEndGame(1) && GameManager.isEndGame(2)) endGame = true;
+                if (!GameManager.playerOnePlayable() && !GameManager.playerTwoPlayable()) endGame = true;
             }
             else if (GameManager.playerOneLives == 0 || GameManager.isEndGame(1)) endGame = true;
 

@@ -17,7 +17,7 @@ public class Radar : MonoBehaviour {
 	public float mapScale = 0.4f;
 	public Vector2 mapCenter =  new Vector2(0,0);
 	
-	public float maxDist = 80;
+	public float maxDist = 200;
 	private EnergyBoost tmpEB;
 	
 	
@@ -107,9 +107,9 @@ public class Radar : MonoBehaviour {
 		dyBlip *= this.mapScale;
 		
 		
-		// Objects beyond maxDist are skipped; at the default scale 80 units maps to 32 radar
-		// units, the edge of the background.
-		if(curDist<=this.maxDist){
+		// Objects beyond maxDist, or beyond the background's edge 32 radar units out (80 units at
+		// the default scale), are skipped.
+		if(curDist<=this.maxDist && curDist*this.mapScale<=32){
 		GUI.DrawTexture(new Rect(this.mapCenter.x + dxBlip,this.mapCenter.y +dyBlip, size,size), aTexture); 
 		}
 	}

@@ -293,7 +293,8 @@ public class RecognizerScript : MonoBehaviour
             {
                 if (!tankController.getStuck())
                 {
-                    self_.enterAStarMode();
+                    // A chase that has run out of points falls back to A*.
+                    if (chaseMode == CHASE) self_.enterAStarMode();
                 }
             }
         }

@@ -45,9 +45,9 @@ public class Waypoint : MonoBehaviour
 	
 	/// <summary>
 	/// Picks the sibling nearest the target, but never farther than this waypoint is, and skips
-	/// checkingWaypoint. With none, either a backtracking recognizer takes the last sibling left,
-	/// or, unless this is the manager's closest waypoint, it starts backtracking toward the nearest
-	/// return point.
+	/// checkingWaypoint. With none, either a backtracking recognizer takes the sibling nearest its
+	/// return point, if nearer to it than this waypoint is, or, unless this is the manager's closest
+	/// waypoint, it starts backtracking toward the nearest return point.
 	/// </summary>
 	public Waypoint getNextWaypoint ( RecognizerScript recognizer, Waypoint checkingWaypoint, Waypoint masterWaypoint  ){
 		//check the distance

@@ -578,6 +578,7 @@ public class TankTests
         GameObject prefab = GameManager.currentLevelManager.endStatsPrefab;
         LevelStatsGUI last = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<LevelStatsGUI>();
         LevelStatsGUI mid = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<LevelStatsGUI>();
+        LevelStatsGUI both = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<LevelStatsGUI>();
         Host.Run(4);
         Assert.True(Drawn("0%") && Drawn("Sector 15 of 15 completed"));
         last.OnMouseDown();
@@ -591,6 +592,14 @@ public class TankTests
         GameManager.playerTwoLives = 2;
         mid.OnMouseDown();
         Assert.Equal(Commands.NEXT_LEVEL, GameManager.nextCommand);
+        GameManager.playerOneLives = 2; // both on the last sector, player one has just played it
+        GameManager.playerOneLevel = 15;
+        GameManager.playerTwoLevel = 15;
+        GameManager.currentPlayer = 1;
+        both.OnMouseDown();
+        both.OnMouseDown();
+        Assert.Equal(Commands.NEXT_LEVEL, GameManager.nextCommand);
+        Assert.Equal(2, GameManager.currentPlayer);
     }
 
     [Fact]
@@ -625,44 +634,55 @@ public class TankTests
         Assert.Equal(1, GameManager.playerOneLevel);
     }
 
-    [Fact]
-    public void AStarReportsNoPathToAnUnreachableCell()
+    // An AStar on a map of rows ('#' blocked, the rows running down y), one cell a world unit.
+    static AStar Searcher(params string[] rows)
     {
-        Begin(1);
-        Texture2D map = new Texture2D(3, 1);
-        map.SetPixel(0, 0, new Color(0, 0, 0, 0.4f));
-        map.SetPixel(1, 0, new Color(0, 0, 0, 1));
-        map.SetPixel(2, 0, new Color(0, 0, 0, 0.4f));
-        GameObject prefab = Host.Prefab("Island");
+        Texture2D map = new Texture2D(rows[0].Length, rows.Length);
+        for (int x = 0; x < map.width; x++)
+            for (int y = 0; y < map.height; y++) map.SetPixel(x, y, new Color(0, 0, 0, rows[y][x] == '#' ? 1 : 0.4f));
+        GameObject prefab = Host.Prefab("Searcher");
         AStar template = prefab.AddComponent<AStar>();
         template.mapTexture = map;
         template.baseCube = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(1 / 2.6f, 1, 1 / 2.6f)) };
-        AStar astar = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<AStar>();
-        RecognizerScript rs = G("Recognizer").GetComponent<RecognizerScript>();
-        astar.StartCoroutine(astar.NewPath(new Vector2(0, 0), new Vector2(2, 0), rs));
-        Host.Run(0.1f);
-        Assert.Contains("not found", Host.Log);
-        Assert.Equal(1, astar.closed.length);
+        return ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<AStar>();
+    }
 
-        // Round a wall open at y 2: the goal costs the 8 steps of the shortest route, the same on a
-        // second search, and the route shows each of its points once.
-        Texture2D round = new Texture2D(5, 3);
-        for (int x = 0; x < 5; x++)
-            for (int y = 0; y < 3; y++) round.SetPixel(x, y, new Color(0, 0, 0, x == 2 && y < 2 ? 1 : 0.4f));
-        template.mapTexture = round;
-        template.debugMode = true;
-        template.debug_path = new Texture2D(1, 1) { name = "path" };
-        astar = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<AStar>();
-        for (int i = 0; i < 2; i++)
+    // Searches from one cell to another for the sector's first recognizer; the last closed node.
+    static AStarNode Search(AStar astar, int x0, int y0, int x1, int y1)
+    {
+        astar.StartCoroutine(astar.NewPath(new Vector2(x0, y0), new Vector2(x1, y1), G("Recognizer").GetComponent<RecognizerScript>()));
+        Host.Run(0.1f);
+        return (AStarNode)astar.closed[astar.closed.length - 1];
+    }
+
+    [Fact]
+    public void AStarFindsTheShortestRouteAndReportsNoPathToAnUnreachableCell()
+    {
+        Begin(1);
+        AStar island = Searcher(".#.");
+        Search(island, 0, 0, 2, 0);
+        Assert.Contains("not found", Host.Log);
+        Assert.Equal(1, island.closed.length);
+
+        // The goal costs the steps of the shortest route: round a wall open at y 2, there and back
+        // from where the first search ended, and through a maze where a cheaper way to an open
+        // cell turns up after the cell was first reached.
+        AStar round = Searcher("..#..", "..#..", ".....");
+        foreach (int[] way in new[] { new[] { 0, 4 }, new[] { 4, 0 } })
         {
-            astar.StartCoroutine(astar.NewPath(new Vector2(0, 0), new Vector2(4, 0), rs));
-            Host.Run(0.1f);
-            AStarNode goal = (AStarNode)astar.closed[astar.closed.length - 1];
-            Assert.Equal(new[] { 4, 0 }, new[] { goal.x, goal.y });
+            AStarNode goal = Search(round, way[0], 0, way[1], 0);
+            Assert.Equal(new[] { way[1], 0 }, new[] { goal.x, goal.y });
             Assert.Equal(8, goal.g);
         }
-        Rect[] route = Host.Draws.Where(d => d.texture == "path").Select(d => d.rect).ToArray();
-        Assert.Equal(route.Distinct().Count(), route.Length);
+        Assert.Equal(8, Search(Searcher("..#..", "..#..", "...#.", ".###.", "....."), 0, 0, 4, 4).g);
+
+        // A search that starts on its goal keeps nothing of an earlier route: one point.
+        AStar again = Searcher("..#..", "..#..", ".....");
+        again.debugMode = true;
+        again.debug_path = new Texture2D(1, 1) { name = "path" };
+        Search(again, 0, 0, 4, 0);
+        Search(again, 4, 0, 4, 0);
+        Assert.Single(Host.Draws, d => d.texture == "path");
     }
 
     [Fact]
