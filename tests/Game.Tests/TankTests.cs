@@ -693,7 +693,7 @@ public class TankTests
         rs.UpdatePath();
         rs.enterChaseMode(); // sees the tank before A* answers
         Host.Run(0.5f);
-        UnityScript.Lang.Array searched = rs.astarComponent.closed;
+        Array searched = rs.astarComponent.closed;
         rs.enterAStarMode(); // loses it again
         Host.Run(0.5f);
         Assert.NotSame(searched, rs.astarComponent.closed);
