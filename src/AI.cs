@@ -84,15 +84,12 @@ public class AI : MonoBehaviour
 			waypointPosition = points[0] ;
 		else
 		{
-			bool ok = false;
-			Vector3 wayPointNew =  Vector3.zero;
 		// Stops before curpoint, so the unit only advances along the list.
 		for(int i=points.Length-1 ; i>curpoint;i--)
 			{
 				if(!Physics.Linecast(transform.position, points[i], mask))
 				{
 					curpoint = i;
-					ok=true;
 					waypointPosition = points[i] ;
 					break;
 				}	
@@ -115,36 +112,35 @@ public class AI : MonoBehaviour
 	}
 
 	public bool CanSeeTarget () {	//will pick the closest visible target from the other teams
-		AI gameObject = this;
 		GameObject[] targets;
 		RaycastHit hit;
 
-		bool blue = false;
+		bool found = false;
 		bool can = true;
 
 		ArrayList distancespot = new ArrayList();
-		ArrayList filespot = new ArrayList();
+		ArrayList targetspot = new ArrayList();
 		float distance = 100;
 
 	if (command == "Atack")
 	{
 		// With the target gone, switches command and re-runs the search branch once.
 		if (! target) {			//if no target, look for a new one
-				blue = false;
+				found = false;
 				can = false;
 				command = "AtackWalk";
 				return this.CanSeeTarget();
 			}
 			// can guards the linecast below, so an out-of-range target is never confirmed.
 			if (can && Vector3.Distance(transform.position, target.position) > attackRange) { //if not within attack range, go back to walking
-				blue = false;
+				found = false;
 				can = false;
 				return false;
 			}
 			if (can && Physics.Linecast(transform.position, target.position, out hit)) { 
 				if (hit.transform == target) { 
-					blue = true;
-					return blue;
+					found = true;
+					return found;
 				}
 			}
 		}
@@ -160,7 +156,7 @@ public class AI : MonoBehaviour
 						can = true;
 						distance = Vector3.Distance(transform.position, targets[j].transform.position);
 						if (distance > attackRange) {
-						blue = false;
+						found = false;
 							can = false;
 						}
 						// A hit counts only if the first collider struck is the candidate itself,
@@ -168,8 +164,8 @@ public class AI : MonoBehaviour
 						if (Physics.Linecast(transform.position, targets[j].transform.position, out hit)) {
 							if (can && hit.transform.gameObject == targets[j]) {
 								distancespot.Add(distance);
-								filespot.Add(targets[j].transform);
-								blue = true;
+								targetspot.Add(targets[j].transform);
+								found = true;
 							}
 						}
 					}
@@ -181,11 +177,11 @@ public class AI : MonoBehaviour
 		for (int i=0; i<distancespot.Count; i++){
 			if((float)distancespot[i]<distanceMin){		//find the minimum distance
 				distanceMin = (float)distancespot[i];
-				target = (Transform)filespot[i];	//new target is closest player
+				target = (Transform)targetspot[i];	//new target is closest player
 				command = "Atack";
 			}
 		}
-		return blue;
+		return found;
 	}
 
 

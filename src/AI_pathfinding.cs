@@ -314,28 +314,28 @@ public class AI_pathfinding : MonoBehaviour
 		// Go to the nearest visible Point
 		var  corners  =  new Array(CalcPoints(hit.collider.bounds));
 		var  cornerHit  =  new RaycastHit();
-		var  invisible  =  new Array();
-		var  invisibleTest  =  new Array();
+		var  visibleCorners  =  new Array();
+		var  blockedCorners  =  new Array();
 		for (var i = 0; i < corners.length; i++)
 		{
 			if ( !UnityEngine.Physics.Linecast(start, (Vector3)corners[i], out cornerHit, mask) )
 			{
-				invisible.Add(corners[i]);
+				visibleCorners.Add(corners[i]);
 			}
 			else
 			{
-				invisibleTest.Add(corners[i]);
+				blockedCorners.Add(corners[i]);
 			}
 		}
-		var  fermo  =  new Array();
+		var  visibleOffPath  =  new Array();
 		// Corners already on this path are dropped to avoid loops. The same filter is applied
 		// below.
-		for (var i = 0; i < invisible.length; i++)
+		for (var i = 0; i < visibleCorners.length; i++)
 		{
 			var  hasBeenInPath  =  false;
 			for (var j = 0; j < currentPath.points.Length; j++)
 			{
-				if ( (Vector3)invisible[i]  ==  currentPath.points[j] )
+				if ( (Vector3)visibleCorners[i]  ==  currentPath.points[j] )
 				{
 					hasBeenInPath  =  true;
 					break ;
@@ -343,33 +343,33 @@ public class AI_pathfinding : MonoBehaviour
 			}
 			if ( !hasBeenInPath )
 			{
-				fermo.Add(invisible[i]);
+				visibleOffPath.Add(visibleCorners[i]);
 			}
 		}
-		invisible  =  new Array(fermo.ToBuiltin(typeof(Vector3)));
-		var  visible  =  new Array();
+		visibleCorners  =  new Array(visibleOffPath.ToBuiltin(typeof(Vector3)));
+		var  hiddenCorners  =  new Array();
 		// Blocked corners are tested only when no clear corner is left or splitting is on. Such a
 		// corner is kept if the ray to it does not pass through the obstacle itself.
-		if ( invisible.length  ==  0  ||  split )
+		if ( visibleCorners.length  ==  0  ||  split )
 		{
-			for (var i = 0; i < invisibleTest.length; i++)
+			for (var i = 0; i < blockedCorners.length; i++)
 			{
-				var  direction  =  (Vector3)invisibleTest[i] - start;
+				var  direction  =  (Vector3)blockedCorners[i] - start;
 				var  ray  =  new Ray(start, direction);
 				if ( !ColliderRaycast(hit.collider, ray, direction.magnitude) )
 				{
-					visible.Add(invisibleTest[i]);
+					hiddenCorners.Add(blockedCorners[i]);
 				}
 			}
 		}
-		visible  =  new Array(visible.ToBuiltin(typeof(Vector3)));
-		var  Uscire  =  new Array();
-		for (var i = 0; i < visible.length; i++)
+		hiddenCorners  =  new Array(hiddenCorners.ToBuiltin(typeof(Vector3)));
+		var  hiddenOffPath  =  new Array();
+		for (var i = 0; i < hiddenCorners.length; i++)
 		{
 			var  hasBeenInPath  =  false;
 			for (var j = 0; j < currentPath.points.Length; j++)
 			{
-				if ( (Vector3)visible[i]  ==  currentPath.points[j] )
+				if ( (Vector3)hiddenCorners[i]  ==  currentPath.points[j] )
 				{
 					hasBeenInPath  =  true;
 					break ;
@@ -377,61 +377,61 @@ public class AI_pathfinding : MonoBehaviour
 			}
 			if ( !hasBeenInPath )
 			{
-				Uscire.Add(visible[i]);
+				hiddenOffPath.Add(hiddenCorners[i]);
 			}
 		}
-		visible  =  new Array(Uscire.ToBuiltin(typeof(Vector3)));
-		print(invisible.length + " Visible Points, And " + visible.length + " Not visible points    ActivePaths: " + activePaths);
+		hiddenCorners  =  new Array(hiddenOffPath.ToBuiltin(typeof(Vector3)));
+		print(visibleCorners.length + " Visible Points, And " + hiddenCorners.length + " Not visible points    ActivePaths: " + activePaths);
 		// if none of them are visible - the pathfinding has found a dead end.
-		if ( invisible.length  ==  0  &&  visible.length  ==  0 )
+		if ( visibleCorners.length  ==  0  &&  hiddenCorners.length  ==  0 )
 		{
 		Debug.LogError("Dead End : Turning back");
 		StartCoroutine(ContinuePathAdd(currentPath.points[Mathf.Max(currentPath.points.Length - 2, 0)], end, id, moveNext));
 		}
 		// if none of the points can be seen - check the items that isnt visible for move options
-		else if ( invisible.length  ==  0 )
+		else if ( visibleCorners.length  ==  0 )
 		{
 		// Corners inside any box collider are moved to the end, so the last branch, which reuses
 		// this id, takes those.
-		visible  =  new Array(Sort(start, (Vector3[])visible.ToBuiltin(typeof(Vector3))));
-		Debug.Log("No Visible Points, executing small-part-pathfinding, In Path: " + id + " Invisible Points " + visible.length + " ActivePaths: " + activePaths);
+		hiddenCorners  =  new Array(Sort(start, (Vector3[])hiddenCorners.ToBuiltin(typeof(Vector3))));
+		Debug.Log("No Visible Points, executing small-part-pathfinding, In Path: " + id + " Invisible Points " + hiddenCorners.length + " ActivePaths: " + activePaths);
 		// end is pushed onto moveNext so that it is resumed after the detour corner is reached.
 		var  tempList  =  new Array(moveNext);
 		tempList.Add(end);
 		var  tempMoveNext  =  (Vector3[])tempList.ToBuiltin(typeof(Vector3));
-		for (var p = 0; p < visible.length; p++)
+		for (var p = 0; p < hiddenCorners.length; p++)
 		{
-			if ( debug )  Debug.DrawLine(start, (Vector3)visible[p], Color.red);
+			if ( debug )  Debug.DrawLine(start, (Vector3)hiddenCorners[p], Color.red);
 			// Every corner except the last spawns a new branch. The last one continues this id, so
 			// this branch is not counted twice.
-			if ( p  ==  (visible.length - 1) )
+			if ( p  ==  (hiddenCorners.length - 1) )
 			{
-				StartCoroutine(ContinuePathAdd(start, (Vector3)visible[p], id, tempMoveNext));
+				StartCoroutine(ContinuePathAdd(start, (Vector3)hiddenCorners[p], id, tempMoveNext));
 				return ;
 			}
 			else
 			{
-				StartCoroutine(StartPathAdd(start, (Vector3)visible[p], currentPath, tempMoveNext));
+				StartCoroutine(StartPathAdd(start, (Vector3)hiddenCorners[p], currentPath, tempMoveNext));
 			}
 		}
 		}
-		else if ( (split  &&  currentPath.splits < maxSplits  &&  invisible.length  >  1) )
+		else if ( (split  &&  currentPath.splits < maxSplits  &&  visibleCorners.length  >  1) )
 		{
 			// The split count is copied into child paths, so maxSplits limits splitting along a
 			// whole lineage.
 			currentPath.splits +=  1;
-			print("Splitting " + invisible.length);
-			for (var p = 0; p < invisible.length; p++)
+			print("Splitting " + visibleCorners.length);
+			for (var p = 0; p < visibleCorners.length; p++)
 			{
-				UnityEngine.Debug.DrawLine(start, (Vector3)invisible[p], UnityEngine.Color.magenta);
-				if ( p  ==  (invisible.length - 1) )
+				UnityEngine.Debug.DrawLine(start, (Vector3)visibleCorners[p], UnityEngine.Color.magenta);
+				if ( p  ==  (visibleCorners.length - 1) )
 				{
-					StartCoroutine(ContinuePathAdd((Vector3)invisible[p], end, id, moveNext));
+					StartCoroutine(ContinuePathAdd((Vector3)visibleCorners[p], end, id, moveNext));
 					return ;
 				}
 				else
 				{
-					StartCoroutine(StartPathAdd((Vector3)invisible[p], end, currentPath, moveNext));
+					StartCoroutine(StartPathAdd((Vector3)visibleCorners[p], end, currentPath, moveNext));
 				}
 			}
 		}
@@ -443,26 +443,26 @@ public class AI_pathfinding : MonoBehaviour
 		{
 			var  nearest  =  Mathf.Infinity;
 			var  newEnd  =  Vector3.zero;
-			for (var i = 0; i < invisible.length; i++)
+			for (var i = 0; i < visibleCorners.length; i++)
 			{
 				// In advanced mode, the first corner with a clear line to end wins. Otherwise the
 				// corner nearest end by squared distance is chosen.
-				if ( (advanced  &&  !UnityEngine.Physics.Linecast((Vector3)invisible[i], end, mask)) )
+				if ( (advanced  &&  !UnityEngine.Physics.Linecast((Vector3)visibleCorners[i], end, mask)) )
 				{
-					UnityEngine.Debug.DrawLine(start, (Vector3)invisible[i], UnityEngine.Color.cyan);
-					UnityEngine.Debug.DrawLine((Vector3)invisible[i], end, UnityEngine.Color.yellow);
-					newEnd  =  (Vector3)invisible[i];
+					UnityEngine.Debug.DrawLine(start, (Vector3)visibleCorners[i], UnityEngine.Color.cyan);
+					UnityEngine.Debug.DrawLine((Vector3)visibleCorners[i], end, UnityEngine.Color.yellow);
+					newEnd  =  (Vector3)visibleCorners[i];
 					break ;
 				}
 				if ( debug )
 				{
-					UnityEngine.Debug.DrawLine(start, (Vector3)invisible[i], UnityEngine.Color.cyan);
+					UnityEngine.Debug.DrawLine(start, (Vector3)visibleCorners[i], UnityEngine.Color.cyan);
 				}
-				var  distSquared  =  (end - (Vector3)invisible[i]).sqrMagnitude;
+				var  distSquared  =  (end - (Vector3)visibleCorners[i]).sqrMagnitude;
 				if ( distSquared  <  nearest )
 				{
 					nearest  =  distSquared;
-					newEnd  =  (Vector3)invisible[i];
+					newEnd  =  (Vector3)visibleCorners[i];
 				}
 			}
 			// If end lies inside the obstacle's bounds, it cannot be reached directly. The next
@@ -470,9 +470,9 @@ public class AI_pathfinding : MonoBehaviour
 			if ( (hit.collider.bounds.Contains(end)  &&  moveNext.Length  >  0) )
 			{
 				UnityEngine.Debug.LogError("Inside Bounds");
-				var  lista  =  new Array(moveNext);
-				var  newEndP  =  (Vector3)lista.Pop();
-				var  tempMoveNext  =  (Vector3[])lista.ToBuiltin(typeof(Vector3));
+				var  pending  =  new Array(moveNext);
+				var  newEndP  =  (Vector3)pending.Pop();
+				var  tempMoveNext  =  (Vector3[])pending.ToBuiltin(typeof(Vector3));
 				StartCoroutine(ContinuePathAdd(newEnd, newEndP, id, tempMoveNext));
 			}
 			else
@@ -484,9 +484,9 @@ public class AI_pathfinding : MonoBehaviour
 	else if ( moveNext.Length  >  0 )
 	{
 		// The line is clear and end is reached, so the next pending goal is popped.
-		var  lista  =  new Array(moveNext);
-		var  newEnd  =  (Vector3)lista.Pop();
-		var  tempMoveNext  =  (Vector3[])lista.ToBuiltin(typeof(Vector3));
+		var  pending  =  new Array(moveNext);
+		var  newEnd  =  (Vector3)pending.Pop();
+		var  tempMoveNext  =  (Vector3[])pending.ToBuiltin(typeof(Vector3));
 		StartCoroutine(ContinuePathAdd(end, newEnd, id, tempMoveNext));
 	}
 	else

@@ -72,7 +72,6 @@ public class DataManager : MonoBehaviour
 	}
 	
 	public static int getHighestSubLevel () {
-		int var = PlayerPrefs.GetInt("highestSubLevel");
-		return var;
+		return PlayerPrefs.GetInt("highestSubLevel");
 	}
 }

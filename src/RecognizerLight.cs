@@ -14,9 +14,9 @@ public class RecognizerLight : MonoBehaviour
 
 		// Keeps a fixed world rotation and a height of -2.4 whatever the parent does.
 		this.transform.rotation=Quaternion.identity;
-		Vector3 hah=transform.position;
-		hah.y=2.4f*-1;
-		transform.position=hah;
+		Vector3 position=transform.position;
+		position.y=2.4f*-1;
+		transform.position=position;
 	}
 	public void Main () 
 	{

@@ -143,8 +143,8 @@ public class RecognizerScript : MonoBehaviour
 				{
 					continue;
 				}
-				RecognizerScript recognizerScriptFixed = (RecognizerScript) (go.GetComponent("RecognizerScript"));
-				if (recognizerScriptFixed.isDestroyer)
+				RecognizerScript recognizerScript = (RecognizerScript) (go.GetComponent("RecognizerScript"));
+				if (recognizerScript.isDestroyer)
 				{
 					UnityEngine.Physics.IgnoreCollision((UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(collider, typeof(UnityEngine.Collider)), (UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(go.collider, typeof(UnityEngine.Collider)));
 				}
@@ -422,7 +422,7 @@ public class RecognizerScript : MonoBehaviour
         // RecognizerScript on Enemy-tagged objects, so each of them must have one.
         GameManager.handleDeath(((!isDestroyer) ? 0 : 1));
         UnityEngine.GameObject[] gos;
-        RecognizerScript script3;
+        RecognizerScript script;
         UnityEngine.GameObject go;
         gos = GameObject.FindGameObjectsWithTag("Enemy");
         int index = 0;
@@ -430,8 +430,8 @@ public class RecognizerScript : MonoBehaviour
 			for (int num = ((global::System.Array) array).Length; index < num; index = checked(index + 1))
 			{
 				go = array[index];
-				script3 = go.GetComponent(typeof(RecognizerScript)) as global::RecognizerScript;
-				((Behaviour) script3).enabled = false;
+				script = go.GetComponent(typeof(RecognizerScript)) as global::RecognizerScript;
+				((Behaviour) script).enabled = false;
 			}
 			 
     }
@@ -451,7 +451,7 @@ public class RecognizerScript : MonoBehaviour
         int layerMask;
         RaycastHit hit;
         RaycastHit ahit;
-        bool notHit;
+        bool lineHit;
         layerMask = (1 << 2);
         hit = default(RaycastHit);
         ahit = hit;
@@ -462,12 +462,12 @@ public class RecognizerScript : MonoBehaviour
         }
         else
         {
-            notHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
-            if (notHit && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(Boo.Lang.Runtime.RuntimeServices.GetProperty(ahit.collider, "gameObject"), target))
+            lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
+            if (lineHit && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(Boo.Lang.Runtime.RuntimeServices.GetProperty(ahit.collider, "gameObject"), target))
             {
-                notHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
+                lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
             }
-            if (!notHit)
+            if (!lineHit)
             {
                 return false;
             }
@@ -485,7 +485,7 @@ public class RecognizerScript : MonoBehaviour
         int layerMask;
         RaycastHit hit;
         RaycastHit ahit;
-        bool notHit;
+        bool lineHit;
         layerMask = (1 << 2);
         hit = default(RaycastHit);
         ahit = hit;
@@ -496,12 +496,12 @@ public class RecognizerScript : MonoBehaviour
         }
         else
         {
-            notHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
-            if (notHit && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(Boo.Lang.Runtime.RuntimeServices.GetProperty(ahit.collider, "gameObject"), target))
+            lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
+            if (lineHit && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(Boo.Lang.Runtime.RuntimeServices.GetProperty(ahit.collider, "gameObject"), target))
             {
-                notHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
+                lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
             }
-            if (!notHit)
+            if (!lineHit)
             {
                 return false;
             }

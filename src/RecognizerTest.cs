@@ -126,8 +126,8 @@ public class RecognizerTest : MonoBehaviour
 				}
 				// Reads RecognizerScript, not RecognizerTest, from other enemies, so each of those
 				// enemies needs one.
-				RecognizerScript recognizerScriptFixed = (RecognizerScript) (go.GetComponent("RecognizerScript"));
-				if (recognizerScriptFixed.isDestroyer)
+				RecognizerScript recognizerScript = (RecognizerScript) (go.GetComponent("RecognizerScript"));
+				if (recognizerScript.isDestroyer)
 				{
 					UnityEngine.Physics.IgnoreCollision((UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(collider, typeof(UnityEngine.Collider)), (UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(go.collider, typeof(UnityEngine.Collider)));
 				}
@@ -277,7 +277,7 @@ public class RecognizerTest : MonoBehaviour
 	{
 		GameManager.handleDeath(((!isDestroyer) ? 0 : 1));
 		UnityEngine.GameObject[] gos;
-		RecognizerScript script3;
+		RecognizerScript script;
 		UnityEngine.GameObject go;
 		gos = GameObject.FindGameObjectsWithTag("Enemy");
 		int index = 0;
@@ -285,8 +285,8 @@ public class RecognizerTest : MonoBehaviour
 		for (int num = ((global::System.Array) array).Length; index < num; index = checked(index + 1))
 		{
 			go = array[index];
-			script3 = go.GetComponent(typeof(RecognizerScript)) as global::RecognizerScript;
-			((Behaviour) script3).enabled = false;
+			script = go.GetComponent(typeof(RecognizerScript)) as global::RecognizerScript;
+			((Behaviour) script).enabled = false;
 		}
 		 
 	}
@@ -301,7 +301,7 @@ public class RecognizerTest : MonoBehaviour
 		int layerMask;
 		RaycastHit hit;
 		RaycastHit ahit;
-		bool notHit;
+		bool lineHit;
 		// Also masks out layer 1 besides layer 2, so objects on either layer don't block the view.
 		layerMask = (1 << 2 | 1 << 1);
 		hit = default(RaycastHit);
@@ -313,12 +313,12 @@ public class RecognizerTest : MonoBehaviour
 		}
 		else
 		{
-			notHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
-			if (notHit && ((ahit.collider.gameObject == target)))
+			lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
+			if (lineHit && ((ahit.collider.gameObject == target)))
 			{
-				notHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
+				lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
 			}
-			if (!notHit)
+			if (!lineHit)
 			{
 				return false;
 			}
@@ -335,7 +335,7 @@ public class RecognizerTest : MonoBehaviour
 		int layerMask;
 		RaycastHit hit;
 		RaycastHit ahit;
-		bool notHit;
+		bool lineHit;
 		layerMask = (1 << 2 | 1 << 1);
 		hit = default(RaycastHit);
 		ahit = hit;
@@ -346,12 +346,12 @@ public class RecognizerTest : MonoBehaviour
 		}
 		else
 		{
-			notHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
-			if (notHit && ((ahit.collider.gameObject == target)))
+			lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
+			if (lineHit && ((ahit.collider.gameObject == target)))
 			{
-				notHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
+				lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
 			}
-			if (!notHit)
+			if (!lineHit)
 			{
 				return false;
 			}

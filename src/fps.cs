@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 [System.Serializable]
 public class fps : MonoBehaviour {
-		string xxx = string.Empty;
-		int xx = 0;
+		string label = string.Empty;
+		int frameRate = 0;
 		
 		public IEnumerator Start(){
 			GUI.depth = 2;
@@ -12,12 +12,12 @@ public class fps : MonoBehaviour {
 				
 				yield return new WaitForSeconds (0.1f);
 			// Samples the instantaneous frame rate from one frame only, not an average.
-			xx = (int)((((1/Time.deltaTime))));
-			this.xxx = "FPS :" + Mathf.Round((float)xx);
+			frameRate = (int)((((1/Time.deltaTime))));
+			this.label = "FPS :" + Mathf.Round((float)frameRate);
 			}
 			else{
 				// Any time scale other than 1 counts as paused.
-				this.xxx = "Pause";
+				this.label = "Pause";
 			}	
 			// Refreshes about every 0.6 seconds while running, since both waits add up.
 			yield return new WaitForSeconds (0.5f);
@@ -27,7 +27,7 @@ public class fps : MonoBehaviour {
 			
 			
 			
-			GUI.Label(new Rect(5,40,100,25),xxx);
+			GUI.Label(new Rect(5,40,100,25),label);
 		}
 
 }
