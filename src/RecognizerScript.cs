@@ -117,7 +117,7 @@ public class RecognizerScript : MonoBehaviour
         rigidbody.inertiaTensor = new UnityEngine.Vector3(5f, 1f, 1f);
         target = UnityEngine.GameObject.Find("Tank");
         tankController = (TankController) (target.GetComponent("TankController"));
-        astarComponent = ((AStar) (((Component)this).GetComponent("AStar")));
+        astarComponent = (AStar) GetComponent("AStar");
         if (this.isDestroyer)
         {
             // Destroyers run at three quarters of the tank's speed, e.g. a tank speed of 40 gives
@@ -127,18 +127,12 @@ public class RecognizerScript : MonoBehaviour
         else
         {
             speed = START_SPEED;
-            UnityEngine.GameObject[] gos;
-            UnityEngine.GameObject go;
             // Stops this unit from colliding with destroyer enemies. Every Enemy-tagged object
             // must carry a RecognizerScript, or the cast result is null and the isDestroyer read
             // throws.
-            gos = GameObject.FindGameObjectsWithTag("Enemy");
-			int index = 0;
-			UnityEngine.GameObject[] array = gos;
-			int num;
-			for (num = ((global::System.Array) array).Length; index < num; index = checked(index + 1))
+            UnityEngine.GameObject[] gos = GameObject.FindGameObjectsWithTag("Enemy");
+			foreach (UnityEngine.GameObject go in gos)
 			{
-				go = array[index];
 				if (go == this.gameObject)
 				{
 					continue;
@@ -146,47 +140,39 @@ public class RecognizerScript : MonoBehaviour
 				RecognizerScript recognizerScript = (RecognizerScript) (go.GetComponent("RecognizerScript"));
 				if (recognizerScript.isDestroyer)
 				{
-					UnityEngine.Physics.IgnoreCollision((UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(collider, typeof(UnityEngine.Collider)), (UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(go.collider, typeof(UnityEngine.Collider)));
+					UnityEngine.Physics.IgnoreCollision(collider, go.collider);
 				}
 			}
             UnityEngine.GameObject[] gos2;
             gos2 = GameObject.FindGameObjectsWithTag("Turret");
-            for (int index2 = 0; index2 < gos2.Length; index2 = checked(index2 + 1))
+            for (int index2 = 0; index2 < gos2.Length; index2++)
             {
-                UnityEngine.Physics.IgnoreCollision((UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(collider, typeof(UnityEngine.Collider)), (UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(gos2[index2].collider, typeof(UnityEngine.Collider)));
+                UnityEngine.Physics.IgnoreCollision(collider, gos2[index2].collider);
             }
         }
         // Contact with the tank is detected by the trigger, so the solid collision between the two
         // is switched off.
-        UnityEngine.Physics.IgnoreCollision((UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(target.collider, typeof(UnityEngine.Collider)), (UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(collider, typeof(UnityEngine.Collider)));
+        UnityEngine.Physics.IgnoreCollision(target.collider, collider);
         // The height at spawn becomes the fixed height for path points and for the destroyer's
         // LateUpdate clamp.
         this.targetY = transform.position.y;
-        UnityScript.Lang.Array componentsInChildren;
-        componentsInChildren = ((UnityScript.Lang.Array) ((object[]) GetComponentsInChildren(typeof(UnityEngine.Transform))));
-        System.Collections.IEnumerator enumerator;
-        enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(componentsInChildren);
-        while (enumerator.MoveNext())
+        foreach (UnityEngine.Transform child in GetComponentsInChildren(typeof(UnityEngine.Transform)))
         {
-            UnityEngine.Transform child;
-            child = ((UnityEngine.Transform) Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(UnityEngine.Transform)));
             // The first Viewpoint child found becomes viewpoint and any later one becomes
             // viewpoint2. canSeeTarget needs both when the first ray reaches the tank.
-            if (((Boolean) (((UnityEngine.Component) child).gameObject.tag == "Viewpoint")))
+            if (child.gameObject.tag == "Viewpoint")
             {
-                if (!((Boolean) viewpoint))
+                if (!viewpoint)
                 {
-                    viewpoint = ((UnityEngine.Component) child).gameObject;
-                    UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
+                    viewpoint = child.gameObject;
                 }
                 else
                 {
-                    viewpoint2 = ((UnityEngine.Component) child).gameObject;
-                    UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
+                    viewpoint2 = child.gameObject;
                 }
             }
         }
-        astarComponent = ((AStar) (((Component)this).GetComponent(typeof(AStar))));
+        astarComponent = (AStar) GetComponent(typeof(AStar));
         thisTransform = transform;
         RecognizerManager.instance.addRecognizer(this);
         // Random start delay of 1 to 5 seconds (integer Range excludes 6), so units don't all
@@ -200,13 +186,11 @@ public class RecognizerScript : MonoBehaviour
     /// </summary>
     public void doUpdate()
     {
-        RecognizerScript self_;
-        self_ = this;
-        if (!((Boolean) target))
+        if (!target)
         {
             return;
         }
-        if (self_.hasPlayer)
+        if (hasPlayer)
         {
             if (!isDestroyer){
                 // While holding the tank, moves 1.5% of the remaining distance toward it each
@@ -220,15 +204,15 @@ public class RecognizerScript : MonoBehaviour
         if (((lastChaseCheck > -1) && ((Time.time - chaseCheckInterval) > lastChaseCheck)))
         {
             lastChaseCheck = ((int) Time.time);
-            if (self_.canSeeTarget())
+            if (canSeeTarget())
             {
-                self_.enterChaseMode();
+                enterChaseMode();
             }
         }
         if (((path != null) && (path.length > 0)))
         {
             UnityEngine.Vector3 dir;
-            dir = ((UnityEngine.Vector3) path[checked(path.length - 1)]);
+            dir = ((UnityEngine.Vector3) path[path.length - 1]);
             // Flattens the waypoint to the spawn height so steering stays horizontal.
             dir.y = ((float) targetY);
             dir = (dir - thisTransform.position);
@@ -266,9 +250,9 @@ public class RecognizerScript : MonoBehaviour
                 // sight, fall back to A*.
                 if ((Time.time - lastWaypointReached) > 5f)
                 {
-                    if (!self_.canSeeTarget())
+                    if (!canSeeTarget())
                     {
-                        self_.enterAStarMode();
+                        enterAStarMode();
                     }
                 }
                 else
@@ -294,7 +278,7 @@ public class RecognizerScript : MonoBehaviour
                 if (!tankController.getStuck())
                 {
                     // A chase that has run out of points falls back to A*.
-                    if (chaseMode == CHASE) self_.enterAStarMode();
+                    if (chaseMode == CHASE) enterAStarMode();
                 }
             }
         }
@@ -318,10 +302,8 @@ public class RecognizerScript : MonoBehaviour
     {
         // Each projectile hit costs 0.35 damage, or 0.55 for a destroyer. Death comes above 1, so
         // a normal unit dies on the 3rd hit (1.05) and a destroyer on the 2nd (1.10).
-        if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(Boo.Lang.Runtime.RuntimeServices.GetProperty(collision.gameObject, "tag"), "Projectile"))
+        if (collision.gameObject.tag == "Projectile")
         {
-            UnityEngine.GameObject enemy;
-            enemy = ((UnityEngine.GameObject) Boo.Lang.Runtime.RuntimeServices.Coerce(collision.gameObject, typeof(UnityEngine.GameObject)));
             LevelStats.registerHit();
             UnityEngine.GameObject effect;
             effect = ((UnityEngine.GameObject) Instantiate(hitEffect, collision.contacts[0].point, UnityEngine.Quaternion.identity));
@@ -364,18 +346,16 @@ public class RecognizerScript : MonoBehaviour
     
     public void OnTriggerEnter(UnityEngine.Collider other)
     {
-        RecognizerScript self_;
-        self_ = this;
-        if (((Boolean) (((UnityEngine.Component) other).gameObject.tag == "Player")))
+        if (other.gameObject.tag == "Player")
         {
-            tankController = ((TankController) (((UnityEngine.Component) other).gameObject.GetComponent(typeof(TankController))));
+            tankController = (TankController) other.gameObject.GetComponent(typeof(TankController));
             // Only one unit can hold the tank at a time. Later arrivals do nothing.
             if (tankController.getStuck())
             {
                 return;
             }
             tankController.setStuck(true);
-            self_.enterChaseMode();
+            enterChaseMode();
             // Clearing path and disabling sight checks freezes steering, and doUpdate's pull
             // toward the tank takes over.
             path = null;
@@ -384,7 +364,7 @@ public class RecognizerScript : MonoBehaviour
             CancelInvoke();
             if (!isDestroyer)
             {
-                self_.playAnimation();
+                playAnimation();
                 // A normal unit plays its grab animation, then the kill sound at 1.5 s, empties
                 // the gun at 3.25 s and kills the tank at 3.5 s. A destroyer does all of this at
                 // once.
@@ -394,9 +374,9 @@ public class RecognizerScript : MonoBehaviour
             }
             else
             {
-                self_.disablePlayer();
-                self_.killSound();
-                self_.destroyPlayer();
+                disablePlayer();
+                killSound();
+                destroyPlayer();
             }
         }
     }
@@ -421,24 +401,18 @@ public class RecognizerScript : MonoBehaviour
         // Passes 0 for a normal unit and 1 for a destroyer. It then disables every
         // RecognizerScript on Enemy-tagged objects, so each of them must have one.
         GameManager.handleDeath(((!isDestroyer) ? 0 : 1));
-        UnityEngine.GameObject[] gos;
-        RecognizerScript script;
-        UnityEngine.GameObject go;
-        gos = GameObject.FindGameObjectsWithTag("Enemy");
-        int index = 0;
-			UnityEngine.GameObject[] array = gos;
-			for (int num = ((global::System.Array) array).Length; index < num; index = checked(index + 1))
+        UnityEngine.GameObject[] gos = GameObject.FindGameObjectsWithTag("Enemy");
+			foreach (UnityEngine.GameObject go in gos)
 			{
-				go = array[index];
-				script = go.GetComponent(typeof(RecognizerScript)) as global::RecognizerScript;
-				((Behaviour) script).enabled = false;
+				RecognizerScript script = go.GetComponent(typeof(RecognizerScript)) as RecognizerScript;
+				script.enabled = false;
 			}
 			 
     }
     
     public void playAnimation()
     {
-        (((Component)this).GetComponentInChildren(typeof(Animation)) as Animation).Play();
+        (GetComponentInChildren(typeof(Animation)) as Animation).Play();
     }
     
     /// <summary>
@@ -450,22 +424,19 @@ public class RecognizerScript : MonoBehaviour
         if (TankController.isHidden) return false;
         int layerMask;
         RaycastHit hit;
-        RaycastHit ahit;
         bool lineHit;
         layerMask = (1 << 2);
-        hit = default(RaycastHit);
-        ahit = hit;
         layerMask = (~layerMask);
-        if (!((Boolean) viewpoint))
+        if (!viewpoint)
         {
             UnityEngine.Debug.Log("no viewpoint!");
         }
         else
         {
-            lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
-            if (lineHit && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(Boo.Lang.Runtime.RuntimeServices.GetProperty(ahit.collider, "gameObject"), target))
+            lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out hit, layerMask);
+            if (lineHit && hit.collider.gameObject == target)
             {
-                lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
+                lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out hit, layerMask);
             }
             if (!lineHit)
             {
@@ -473,7 +444,7 @@ public class RecognizerScript : MonoBehaviour
             }
             else
             {
-                return Boo.Lang.Runtime.RuntimeServices.EqualityOperator(Boo.Lang.Runtime.RuntimeServices.GetProperty(ahit.collider, "gameObject"), target);
+                return hit.collider.gameObject == target;
             }
         }
 		return false;
@@ -484,22 +455,19 @@ public class RecognizerScript : MonoBehaviour
         if (TankController.isHidden) return false;
         int layerMask;
         RaycastHit hit;
-        RaycastHit ahit;
         bool lineHit;
         layerMask = (1 << 2);
-        hit = default(RaycastHit);
-        ahit = hit;
         layerMask = (~layerMask);
-        if (!((Boolean) viewpoint))
+        if (!viewpoint)
         {
             UnityEngine.Debug.Log("no viewpoint!");
         }
         else
         {
-            lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
-            if (lineHit && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(Boo.Lang.Runtime.RuntimeServices.GetProperty(ahit.collider, "gameObject"), target))
+            lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out hit, layerMask);
+            if (lineHit && hit.collider.gameObject == target)
             {
-                lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
+                lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out hit, layerMask);
             }
             if (!lineHit)
             {
@@ -507,7 +475,7 @@ public class RecognizerScript : MonoBehaviour
             }
             else
             {
-                return Boo.Lang.Runtime.RuntimeServices.EqualityOperator(Boo.Lang.Runtime.RuntimeServices.GetProperty(ahit.collider, "gameObject"), target);
+                return hit.collider.gameObject == target;
             }
         }
         return false;
@@ -530,15 +498,13 @@ public class RecognizerScript : MonoBehaviour
     
     public void enterAStarMode()
     {
-        RecognizerScript self_;
-        self_ = this;
         if (traceDebug)
         {
             UnityEngine.Debug.Log("entereding astar mode");
         }
         chaseMode = ASTAR;
         CancelInvoke();
-        self_.UpdatePath();
+        UpdatePath();
     }
     
     /// <summary>
@@ -547,8 +513,6 @@ public class RecognizerScript : MonoBehaviour
     /// </summary>
     public void UpdatePath()
     {
-        RecognizerScript self_;
-        self_ = this;
         if (pathUpdating) return;
         pathUpdating = true;
         if (!audio.isPlaying) audio.Play();
@@ -556,13 +520,13 @@ public class RecognizerScript : MonoBehaviour
         targetInView = false;
         if (isDestroyer)
         {
-            if (self_.canSeeTargetFromDestroyer())
+            if (canSeeTargetFromDestroyer())
             {
                 targetInView = true;
             }
             else
             {
-                if (self_.canSeeTarget())
+                if (canSeeTarget())
                 {
                     targetInView = true;
                 }
@@ -570,7 +534,7 @@ public class RecognizerScript : MonoBehaviour
         }
         if (targetInView)
         {
-            self_.enterChaseMode();
+            enterChaseMode();
             pathUpdating = false;
         }
         else
@@ -596,7 +560,7 @@ public class RecognizerScript : MonoBehaviour
         {
             return;
         }
-        if (!((Boolean) (((Component)this).gameObject)))
+        if (!gameObject)
         {
             return;
         }

@@ -103,7 +103,7 @@ public class RecognizerTest : MonoBehaviour
 		rigidbody.inertiaTensor = new UnityEngine.Vector3(5f, 1f, 1f);
 		target = UnityEngine.GameObject.Find("Tank");
 		tankController = (TankController) (target.GetComponent("TankController"));
-		astarComponent = ((AStar) (((Component)this).GetComponent("AStar")));
+		astarComponent = (AStar) GetComponent("AStar");
 		if (this.isDestroyer)
 		{
 			this.destroyerSpeed = tankController.speed * 0.75f;
@@ -111,15 +111,9 @@ public class RecognizerTest : MonoBehaviour
 		else
 		{
 			speed = START_SPEED;
-			UnityEngine.GameObject[] gos;
-			UnityEngine.GameObject go;
-			gos = GameObject.FindGameObjectsWithTag("Enemy");
-			int index = 0;
-			UnityEngine.GameObject[] array = gos;
-			int num;
-			for (num = ((global::System.Array) array).Length; index < num; index = checked(index + 1))
+			UnityEngine.GameObject[] gos = GameObject.FindGameObjectsWithTag("Enemy");
+			foreach (UnityEngine.GameObject go in gos)
 			{
-				go = array[index];
 				if (go == this.gameObject)
 				{
 					continue;
@@ -129,65 +123,51 @@ public class RecognizerTest : MonoBehaviour
 				RecognizerScript recognizerScript = (RecognizerScript) (go.GetComponent("RecognizerScript"));
 				if (recognizerScript.isDestroyer)
 				{
-					UnityEngine.Physics.IgnoreCollision((UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(collider, typeof(UnityEngine.Collider)), (UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(go.collider, typeof(UnityEngine.Collider)));
+					UnityEngine.Physics.IgnoreCollision(collider, go.collider);
 				}
 			}
 			UnityEngine.GameObject[] gos2;
 			gos2 = GameObject.FindGameObjectsWithTag("Turret");
-			for (int index2 = 0; index2 < gos2.Length; index2 = checked(index2 + 1))
+			for (int index2 = 0; index2 < gos2.Length; index2++)
 			{
-				UnityEngine.Physics.IgnoreCollision((UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(collider, typeof(UnityEngine.Collider)), (UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(gos2[index2].collider, typeof(UnityEngine.Collider)));
+				UnityEngine.Physics.IgnoreCollision(collider, gos2[index2].collider);
 			}
 		}
-		UnityEngine.Physics.IgnoreCollision((UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(target.collider, typeof(UnityEngine.Collider)), (UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(collider, typeof(UnityEngine.Collider)));
+		UnityEngine.Physics.IgnoreCollision(target.collider, collider);
 		this.targetY = transform.position.y;
-		UnityScript.Lang.Array componentsInChildren;
-		componentsInChildren = ((UnityScript.Lang.Array) ((object[]) GetComponentsInChildren(typeof(UnityEngine.Transform))));
-		System.Collections.IEnumerator enumerator;
-		enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(componentsInChildren);
-		while (enumerator.MoveNext())
+		foreach (UnityEngine.Transform child in GetComponentsInChildren(typeof(UnityEngine.Transform)))
 		{
-			UnityEngine.Transform child;
-			child = ((UnityEngine.Transform) Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(UnityEngine.Transform)));
-			if (((Boolean) (((UnityEngine.Component) child).gameObject.tag == "Viewpoint")))
+			if (child.gameObject.tag == "Viewpoint")
 			{
-				if (!((Boolean) viewpoint))
+				if (!viewpoint)
 				{
-					viewpoint = ((UnityEngine.Component) child).gameObject;
-					UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
+					viewpoint = child.gameObject;
 				}
 				else
 				{
-					viewpoint2 = ((UnityEngine.Component) child).gameObject;
-					UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
+					viewpoint2 = child.gameObject;
 				}
 			}
 		}
-		astarComponent = ((AStar) (((Component)this).GetComponent(typeof(AStar))));
+		astarComponent = (AStar) GetComponent(typeof(AStar));
 		thisTransform = transform;
 	}
 	
 	public void Update()
 	{
-		RecognizerTest self_;
-		self_ = this;
-		if (!((Boolean) target))
+		if (!target)
 		{
 			return;
 		}
 		// Logs the sight result and the time every frame.
-		UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(self_.canSeeTarget(), " "), Time.time));
+		UnityEngine.Debug.Log(canSeeTarget() + " " + Time.time);
 	}
 	
 	public void OnCollisionEnter(UnityEngine.Collision collision)
 	{
-		RecognizerTest self_;
-		self_ = this;
-		UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("RECOGNIZER COLLISION: ", ((UnityEngine.Object) (collision.gameObject)).name));
-		if (((Boolean) (collision.gameObject.tag == "Projectile")))
+		UnityEngine.Debug.Log("RECOGNIZER COLLISION: " + collision.gameObject.name);
+		if (collision.gameObject.tag == "Projectile")
 		{
-			UnityEngine.GameObject enemy;
-			enemy = ((UnityEngine.GameObject) Boo.Lang.Runtime.RuntimeServices.Coerce(collision.gameObject, typeof(UnityEngine.GameObject)));
 			rigidbody.AddRelativeForce(0, 0, -50);
 			// A flat 0.35 per hit, so the unit dies on the 3rd hit even when it is a destroyer.
 			damage += 0.35f;
@@ -218,33 +198,31 @@ public class RecognizerTest : MonoBehaviour
 		{
 			// Bumping a unit named "Recognizer" re-plans the route only while the tank is free.
 			// With UpdatePath empty, this does nothing here.
-			if (((Boolean) ((((UnityEngine.Object) (collision.gameObject)).name == "Recognizer") && ((!hasPlayer) && (!tankController.getStuck())))))
+			if ((collision.gameObject.name == "Recognizer") && ((!hasPlayer) && (!tankController.getStuck())))
 			{
-				self_.UpdatePath();
+				UpdatePath();
 			}
 		}
 	}
 	
 	public void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		RecognizerTest self_;
-		self_ = this;
-		if (((Boolean) (((UnityEngine.Component) other).gameObject.tag == "Player")))
+		if (other.gameObject.tag == "Player")
 		{
-			tankController = ((TankController) (((UnityEngine.Component) other).gameObject.GetComponent(typeof(TankController))));
+			tankController = (TankController) other.gameObject.GetComponent(typeof(TankController));
 			if (tankController.getStuck())
 			{
 				return;
 			}
 			tankController.setStuck(true);
-			self_.enterChaseMode();
+			enterChaseMode();
 			path = null;
 			lastChaseCheck = -1;
 			hasPlayer = true;
 			CancelInvoke();
 			if (!isDestroyer)
 			{
-				self_.playAnimation();
+				playAnimation();
 				Invoke("disablePlayer", 3.25f);
 				Invoke("destroyPlayer", 3.5f);
 				Invoke("killSound", 1.5f);
@@ -252,8 +230,8 @@ public class RecognizerTest : MonoBehaviour
 			else
 			{
 				// Unlike RecognizerScript, the destroyer branch here doesn't call disablePlayer.
-				self_.killSound();
-				self_.destroyPlayer();
+				killSound();
+				destroyPlayer();
 			}
 		}
 	}
@@ -276,47 +254,38 @@ public class RecognizerTest : MonoBehaviour
 	public void destroyPlayer()
 	{
 		GameManager.handleDeath(((!isDestroyer) ? 0 : 1));
-		UnityEngine.GameObject[] gos;
-		RecognizerScript script;
-		UnityEngine.GameObject go;
-		gos = GameObject.FindGameObjectsWithTag("Enemy");
-		int index = 0;
-		UnityEngine.GameObject[] array = gos;
-		for (int num = ((global::System.Array) array).Length; index < num; index = checked(index + 1))
+		UnityEngine.GameObject[] gos = GameObject.FindGameObjectsWithTag("Enemy");
+		foreach (UnityEngine.GameObject go in gos)
 		{
-			go = array[index];
-			script = go.GetComponent(typeof(RecognizerScript)) as global::RecognizerScript;
-			((Behaviour) script).enabled = false;
+			RecognizerScript script = go.GetComponent(typeof(RecognizerScript)) as RecognizerScript;
+			script.enabled = false;
 		}
 		 
 	}
 	
 	public void playAnimation()
 	{
-		(((Component)this).GetComponentInChildren(typeof(Animation)) as Animation).Play();
+		(GetComponentInChildren(typeof(Animation)) as Animation).Play();
 	}
 	
 	public bool canSeeTarget()
 	{
 		int layerMask;
 		RaycastHit hit;
-		RaycastHit ahit;
 		bool lineHit;
 		// Also masks out layer 1 besides layer 2, so objects on either layer don't block the view.
 		layerMask = (1 << 2 | 1 << 1);
-		hit = default(RaycastHit);
-		ahit = hit;
 		layerMask = (~layerMask);
-		if (!((Boolean) viewpoint))
+		if (!viewpoint)
 		{
 			UnityEngine.Debug.Log("no viewpoint!");
 		}
 		else
 		{
-			lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
-			if (lineHit && ((ahit.collider.gameObject == target)))
+			lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out hit, layerMask);
+			if (lineHit && ((hit.collider.gameObject == target)))
 			{
-				lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
+				lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out hit, layerMask);
 			}
 			if (!lineHit)
 			{
@@ -324,7 +293,7 @@ public class RecognizerTest : MonoBehaviour
 			}
 			else
 			{
-				return ((ahit.collider.gameObject == target));
+				return ((hit.collider.gameObject == target));
 			}
 		}
 		return false;
@@ -334,22 +303,19 @@ public class RecognizerTest : MonoBehaviour
 	{
 		int layerMask;
 		RaycastHit hit;
-		RaycastHit ahit;
 		bool lineHit;
 		layerMask = (1 << 2 | 1 << 1);
-		hit = default(RaycastHit);
-		ahit = hit;
 		layerMask = (~layerMask);
-		if (!((Boolean) viewpoint))
+		if (!viewpoint)
 		{
 			UnityEngine.Debug.Log("no viewpoint!");
 		}
 		else
 		{
-			lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out ahit, layerMask);
-			if (lineHit && ((ahit.collider.gameObject == target)))
+			lineHit = UnityEngine.Physics.Linecast(this.viewpoint.transform.position, target.transform.position, out hit, layerMask);
+			if (lineHit && ((hit.collider.gameObject == target)))
 			{
-				lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out ahit, layerMask);
+				lineHit = UnityEngine.Physics.Linecast(this.viewpoint2.transform.position, target.transform.position, out hit, layerMask);
 			}
 			if (!lineHit)
 			{
@@ -357,7 +323,7 @@ public class RecognizerTest : MonoBehaviour
 			}
 			else
 			{
-				return ((ahit.collider.gameObject == target));
+				return ((hit.collider.gameObject == target));
 			}
 		}
 		return false;
@@ -375,10 +341,8 @@ public class RecognizerTest : MonoBehaviour
 	
 	public void enterAStarMode()
 	{
-		RecognizerTest self_;
-		self_ = this;
 		chaseMode = ASTAR;
-		self_.UpdatePath();
+		UpdatePath();
 	}
 	
 	public void UpdatePath()
