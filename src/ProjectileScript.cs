@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class ProjectileScript : MonoBehaviour
@@ -47,13 +46,11 @@ public class ProjectileScript : MonoBehaviour
 	public void FixedUpdate(){
 	}
 	public void  OnCollisionEnter ( Collision collision  ){
-		GameObject go;
 		// A player shot ignores the Player tag and an enemy shot (shootAtTank) only reacts to it,
 		// so neither one is destroyed by its own side.
-		if((!shootAtTank && !RuntimeServices.EqualityOperator(((GameObject)(((GameObject)collision.gameObject))).tag, "Player")) ||
-				(shootAtTank && RuntimeServices.EqualityOperator(((GameObject)(((GameObject)collision.gameObject))).tag, "Player")))
+		if((!shootAtTank && collision.gameObject.tag != "Player") ||
+				(shootAtTank && collision.gameObject.tag == "Player"))
 		{
-			go = (GameObject)((GameObject)RuntimeServices.Coerce(((GameObject)(((GameObject)collision.gameObject))), typeof(GameObject)));
 			// Children are detached first so they outlive the projectile when it is destroyed.
 			transform.DetachChildren ();
 			UnityEngine.Object.Destroy (gameObject);

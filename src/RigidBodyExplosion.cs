@@ -41,47 +41,31 @@ public class RigidBodyExplosion : MonoBehaviour
     
     public void blowApart()
     {
-        UnityScript.Lang.Array componentsInChildren1;
-        componentsInChildren1 = ((UnityScript.Lang.Array) ((object[]) GetComponentsInChildren(typeof(UnityEngine.Transform))));
-        System.Collections.IEnumerator enumerator1;
-        enumerator1 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(componentsInChildren1);
         // A Vector3 is never null, so this branch always runs. A child named ExplosionCenter, if
         // present, overrides the point set by the spawner.
         if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.explosionCenterPoint, null))
         {
-            while (enumerator1.MoveNext())
+            foreach (UnityEngine.Transform child in GetComponentsInChildren(typeof(UnityEngine.Transform)))
             {
-                UnityEngine.Transform child;
-                child = ((UnityEngine.Transform) Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator1.Current, typeof(UnityEngine.Transform)));
-                if (((UnityEngine.Object) (((UnityEngine.Component) child).gameObject)).name == "ExplosionCenter")
+                if (child.gameObject.name == "ExplosionCenter")
                 {
-                    explosionCenter = ((UnityEngine.Component) child).gameObject;
-                    UnityScript.Lang.UnityRuntimeServices.Update(enumerator1, child);
+                    explosionCenter = child.gameObject;
                     this.explosionCenterPoint = this.explosionCenter.transform.position;
                     break;
                 }
             }
         }
-        UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("EP: ", this.explosionCenterPoint));
-        UnityScript.Lang.Array componentsInChildren2;
-        componentsInChildren2 = ((UnityScript.Lang.Array) ((object[]) GetComponentsInChildren(typeof(UnityEngine.Rigidbody))));
-        System.Collections.IEnumerator enumerator2;
-        enumerator2 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(componentsInChildren2);
-        while (enumerator2.MoveNext())
+        UnityEngine.Debug.Log("EP: " + this.explosionCenterPoint);
+        foreach (UnityEngine.Rigidbody piece in GetComponentsInChildren(typeof(UnityEngine.Rigidbody)))
         {
-            UnityEngine.Rigidbody child3;
-            child3 = ((UnityEngine.Rigidbody) Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator2.Current, typeof(UnityEngine.Rigidbody)));
-            child3.useGravity = true;
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator2, child3);
+            piece.useGravity = true;
             // Force falls off to zero at range (20) from the center. upwardsBias 0 keeps the push
             // radial.
-            child3.AddExplosionForce(power, this.explosionCenterPoint, range, upwardsBias);
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator2, child3);
+            piece.AddExplosionForce(power, this.explosionCenterPoint, range, upwardsBias);
             UnityEngine.Vector3 torque;
             // Random spin of up to spin (1000) in magnitude on each piece.
             torque = UnityEngine.Random.insideUnitSphere * spin;
-            child3.AddTorque(torque.x, torque.y, torque.z);
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator2, child3);
+            piece.AddTorque(torque.x, torque.y, torque.z);
         }
         Invoke("terminate", 3);
     }

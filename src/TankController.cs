@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class TankController : MonoBehaviour
@@ -55,29 +53,25 @@ public class TankController : MonoBehaviour
 	public bool getStuck(){return isStuck;}
 	
 	public void  Start (){
-		bool debug = true;
 		isHidden = false;
 		isEnergizing = false;
 		view = Camera.main;
 		yPos = transform.position.y;
-		cam = (Camera) ((Component)this).GetComponentInChildren(typeof(Camera));
+		cam = (Camera) GetComponentInChildren(typeof(Camera));
 		muzzleFireObject = GameObject.Find("muzzleFireObject");
 		tankTurret = GameObject.Find("Tank_Turret");
 		// The AudioSource with no clip assigned becomes the one used for shot, death and empty
 		// sounds; if several have none, the last one wins.
-		IEnumerator iterator = UnityRuntimeServices.GetEnumerator(((Component)(this)).GetComponentsInChildren(typeof(AudioSource)));
-		while(iterator.MoveNext())
+		foreach(AudioSource source in GetComponentsInChildren(typeof(AudioSource)))
 		{	
-			AudioSource cachedRouteAudio = (AudioSource) RuntimeServices.Coerce(iterator.Current, typeof(AudioSource));
-			if(RuntimeServices.EqualityOperator(cachedRouteAudio.clip, null))
+			if(source.clip == null)
 			{
-				tankShootAudio = cachedRouteAudio;
-				UnityRuntimeServices.Update(iterator, cachedRouteAudio);
+				tankShootAudio = source;
 			}
 		}	
 		// PC builds get a larger tank display and ammo bar; other builds use smaller insets and
 		// sizes.
-		if(GameManager.isPCBuild == debug){
+		if(GameManager.isPCBuild){
 			tankGUIWidth = 120;
 			tankGUIInsetX = 142;
 			tankGUIInsetY = 30;
@@ -107,13 +101,13 @@ public class TankController : MonoBehaviour
 	}
 	
 	public void OnCollisionEnter ( Collision collision  ){
-		if(RuntimeServices.EqualityOperator(((GameObject)(((GameObject)collision.gameObject))).tag, "Wall")){
+		if(collision.gameObject.tag == "Wall"){
 			audio.PlayOneShot(tankCollisionSound);
 			return;
 		}
-		else if(RuntimeServices.EqualityOperator(((GameObject)(((GameObject)collision.gameObject))).tag, "Projectile")
+		else if(collision.gameObject.tag == "Projectile"
 			){
-			Debug.Log(RuntimeServices.op_Addition(LevelManager.levelComplete, " is the completion status"));
+			Debug.Log(LevelManager.levelComplete + " is the completion status");
 			// Only the first lethal hit counts; once the level is marked complete, later
 			// projectiles are ignored.
 			if(LevelManager.levelComplete){
@@ -136,14 +130,14 @@ public class TankController : MonoBehaviour
 	
 	public void  OnTriggerEnter ( Collider other  ){
 		
-		if(RuntimeServices.EqualityOperator(((GameObject)((other as Collider).gameObject)).tag, "Energy"))
+		if(other.gameObject.tag == "Energy")
 		{ 
 			
-			energyStation = (EnergyBoost)((GameObject)((GameObject)other.gameObject)).GetComponent(typeof(EnergyBoost));
+			energyStation = (EnergyBoost)other.gameObject.GetComponent(typeof(EnergyBoost));
 			// A pad that cannot charge plays the empty sound and leaves isEnergizing false.
 			if(energyStation.isChargable){
 				isEnergizing = true;
-				onEnergyPad = ((GameObject)other.gameObject);
+				onEnergyPad = other.gameObject;
 				energyStation.charge(this);
 			} else {
 				audio.PlayOneShot(emptyEnergy);
@@ -158,7 +152,7 @@ public class TankController : MonoBehaviour
 
 	public void  OnTriggerExit ( Collider other  ){
 		
-		if(RuntimeServices.EqualityOperator(((GameObject)((other as Collider).gameObject)).tag, "Energy"))
+		if(other.gameObject.tag == "Energy")
 		{
 			stopCharge();
 			onEnergyPad = null;
@@ -211,7 +205,7 @@ public class TankController : MonoBehaviour
 		tankShootAudio.PlayOneShot(tankDeathSound);
 		GameManager.handleDeath(1);
 		// Every Enemy-tagged object must carry a RecognizerScript, or disabling it fails.
-		GameObject[] obs = GameObject.FindGameObjectsWithTag("Enemy") as GameObject[];
+		GameObject[] obs = GameObject.FindGameObjectsWithTag("Enemy");
 		RecognizerScript botControl = null;
 	
 		foreach(GameObject g in obs)	
@@ -254,7 +248,7 @@ public class TankController : MonoBehaviour
 					Camera.main.animation.Play("Camerashake_B");
 
 				// Stops the new shell from colliding with the tank that fired it.
-				Physics.IgnoreCollision((Collider) RuntimeServices.Coerce(g.collider, typeof(Collider)), (Collider) RuntimeServices.Coerce(this.collider, typeof(Collider)));
+				Physics.IgnoreCollision(g.collider, this.collider);
 				// Shifts the shell 0.75 units left in its own space to line up with the muzzle.
 				g.transform.Translate(Vector3.left * 0.75f, Space.Self);
 				LevelStats.registerShot();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class TankEffects : MonoBehaviour
@@ -15,7 +14,7 @@ public class TankEffects : MonoBehaviour
 	// Use this for initialization
 	public void Start ()
 	{
-		glow = (GlowEffect) ((Component)this).GetComponentInChildren(typeof(GlowEffect));
+		glow = (GlowEffect) GetComponentInChildren(typeof(GlowEffect));
 	}
 
 	
@@ -26,7 +25,7 @@ public class TankEffects : MonoBehaviour
 		if ( Input.GetKeyDown (KeyCode.G) ) {
 			enab = !enab;
 			glow.enabled = enab;
-			Debug.Log( RuntimeServices.op_Addition( RuntimeServices.op_Addition( RuntimeServices.op_Addition("GOT A G", Time.time), "    "), glow.enabled) );
+			Debug.Log("GOT A G" + Time.time + "    " + glow.enabled);
 		}
 	}
 }

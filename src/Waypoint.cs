@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class Waypoint : MonoBehaviour
@@ -57,19 +55,15 @@ public class Waypoint : MonoBehaviour
 		closestWaypoint = null;//find the shortest distance first
 		isClosestWaypoint = false;
 		lastDist = distanceToTarget;
-		IEnumerator iterator = UnityRuntimeServices.GetEnumerator(siblings);
-		while(iterator.MoveNext())
+		foreach(Waypoint sibling in siblings)
 		{	
-			Waypoint cachedRouteWaypoint = (Waypoint) RuntimeServices.Coerce(iterator.Current, typeof(Waypoint));
-			if(checkingWaypoint && checkingWaypoint == cachedRouteWaypoint){
+			if(checkingWaypoint && checkingWaypoint == sibling){
 				continue;
 			}
 			// The <= means that among equal distances the later sibling wins.
-			if(cachedRouteWaypoint.distanceToTarget <= lastDist){	
-				lastDist = cachedRouteWaypoint.distanceToTarget;
-				UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
-				closestWaypoint = cachedRouteWaypoint;
-				UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
+			if(sibling.distanceToTarget <= lastDist){	
+				lastDist = sibling.distanceToTarget;
+				closestWaypoint = sibling;
 			}
 		}
 		
@@ -80,19 +74,16 @@ public class Waypoint : MonoBehaviour
 			//backtracking
 			if(recognizer.isBackTracking){
 				lastDist = Vector3.Distance(transform.position, recognizer.tempWP.transform.position);
-				iterator = UnityRuntimeServices.GetEnumerator(siblings);
-				while(iterator.MoveNext())
+				foreach(Waypoint sibling in siblings)
 				{	
-					Waypoint cachedRouteWaypoint = (Waypoint) RuntimeServices.Coerce(iterator.Current, typeof(Waypoint));
-					if(checkingWaypoint && checkingWaypoint == cachedRouteWaypoint){
+					if(checkingWaypoint && checkingWaypoint == sibling){
 						continue;
 					}
-					float tempDist = Vector3.Distance(cachedRouteWaypoint.transform.position, recognizer.tempWP.transform.position);
+					float tempDist = Vector3.Distance(sibling.transform.position, recognizer.tempWP.transform.position);
 					Debug.Log("DIST LESS? " + tempDist + ", " + lastDist);
 					if(tempDist < lastDist){
 						lastDist = tempDist;
-						closestWaypoint = cachedRouteWaypoint;
-						UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
+						closestWaypoint = sibling;
 					}
 				}
 			} else {
@@ -125,7 +116,7 @@ public class Waypoint : MonoBehaviour
 			
 			if (hit)
 			{
-				Waypoint w = RuntimeServices.Coerce(rch.collider.gameObject.GetComponent("Waypoint"), typeof(Waypoint)) as Waypoint;
+				Waypoint w = rch.collider.gameObject.GetComponent("Waypoint") as Waypoint;
 				if(w)
 					siblings.Push(w);
 			}

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class WaypointManager : MonoBehaviour
@@ -29,17 +27,13 @@ public class WaypointManager : MonoBehaviour
 	public static Waypoint getClosestReturnPoint(Waypoint waypoint){
 		float dist = -1;
 		Waypoint wp  = null;
-		IEnumerator iterator = UnityRuntimeServices.GetEnumerator(returnPoints);
-		while(iterator.MoveNext())
+		foreach(Waypoint returnPoint in returnPoints)
 		{	
-			Waypoint cachedRouteWaypoint = (Waypoint) RuntimeServices.Coerce(iterator.Current, typeof(Waypoint));
-			float newDist = Vector3.Distance(cachedRouteWaypoint.transform.position, waypoint.transform.position);
-			UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
+			float newDist = Vector3.Distance(returnPoint.transform.position, waypoint.transform.position);
 			// A dist of -1 marks "none found yet"; with no return points this returns null.
 			if(newDist < dist || dist == -1){
 				dist = newDist;
-				wp = cachedRouteWaypoint;
-				UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
+				wp = returnPoint;
 			}
 		}
 		
@@ -50,37 +44,27 @@ public class WaypointManager : MonoBehaviour
 	/// Every sibling list is built before waypoints are hidden by init.
 	/// </summary>
 	public static void  initWaypoints (){
-		IEnumerator iterator = UnityRuntimeServices.GetEnumerator(waypoints);
-		while(iterator.MoveNext())
+		foreach(Waypoint waypoint in waypoints)
 		{	
-			Waypoint cachedRouteWaypoint = (Waypoint) RuntimeServices.Coerce(iterator.Current, typeof(Waypoint));
-			cachedRouteWaypoint.gatherSiblings();
-			UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
+			waypoint.gatherSiblings();
 		}
-		IEnumerator iterator1 = UnityRuntimeServices.GetEnumerator(waypoints);
-		while(iterator1.MoveNext())
+		foreach(Waypoint waypoint in waypoints)
 		{	
-			Waypoint cachedRouteWaypoint = (Waypoint) RuntimeServices.Coerce(iterator1.Current, typeof(Waypoint));
-			cachedRouteWaypoint.init();
-			UnityRuntimeServices.Update(iterator1, cachedRouteWaypoint);
+			waypoint.init();
 		}
 	}
 	
 	public Waypoint getNewWaypoint ( GameObject recognizer  ){
 		lastDist = -1; //reset
 		newClosestWaypoint = null;
-		IEnumerator iterator = UnityRuntimeServices.GetEnumerator(waypoints);
-		while(iterator.MoveNext())
+		foreach(Waypoint waypoint in waypoints)
 		{	
-			Waypoint cachedRouteWaypoint = (Waypoint) RuntimeServices.Coerce(iterator.Current, typeof(Waypoint));
-			dist = Vector3.Distance(((Waypoint) ((Waypoint)cachedRouteWaypoint)).gameObject.transform.position, recognizer.transform.position);
-			UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
+			dist = Vector3.Distance(waypoint.gameObject.transform.position, recognizer.transform.position);
 			// The first waypoint is always taken; ties go to the later one; returns null when the
 			// list is empty.
 			if(dist <= lastDist || lastDist == -1){
 				lastDist = dist;
-				newClosestWaypoint = cachedRouteWaypoint;
-				UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
+				newClosestWaypoint = waypoint;
 			}
 		}
 		return newClosestWaypoint;
@@ -107,34 +91,25 @@ public class WaypointManager : MonoBehaviour
 		if(waypoints.length == 0)
 			return;
 		lastDist = -1;//reset
-		IEnumerator iterator = UnityRuntimeServices.GetEnumerator(waypoints);
-		while(iterator.MoveNext())
+		foreach(Waypoint waypoint in waypoints)
 		{	
-			Waypoint cachedRouteWaypoint = (Waypoint) RuntimeServices.Coerce(iterator.Current, typeof(Waypoint));
 			// Distance is measured on the ground plane (x, z) only, ignoring height.
-			this.dist = distManhattan(new Vector2(cachedRouteWaypoint.transform.position.x,cachedRouteWaypoint.transform.position.z), 
+			this.dist = distManhattan(new Vector2(waypoint.transform.position.x,waypoint.transform.position.z), 
 				new Vector2(tankTransform.position.x,tankTransform.position.z));
-			UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
-			cachedRouteWaypoint.distanceToTarget = dist;
-			UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
+			waypoint.distanceToTarget = dist;
 			if(dist <= lastDist || lastDist == -1){
 				lastDist = dist;
-				closestWaypoint = cachedRouteWaypoint;
-				UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
+				closestWaypoint = waypoint;
 			}
 		}
 		revertMaterials();
 		closestWaypoint.setInPath(true);
-		IEnumerator iterator1 = UnityRuntimeServices.GetEnumerator(waypoints);
-		while(iterator1.MoveNext())
+		foreach(Waypoint waypoint in waypoints)
 		{	
-			Waypoint cachedRouteWaypoint1 = (Waypoint) RuntimeServices.Coerce(iterator1.Current, typeof(Waypoint));
 			dist = distManhattan(
-				new Vector2(((Waypoint)closestWaypoint).transform.position.x,((Waypoint)closestWaypoint).transform.position.z), 
-				new Vector2(((Waypoint) ((Waypoint)cachedRouteWaypoint1)).transform.position.x,((Waypoint) ((Waypoint)cachedRouteWaypoint1)).transform.position.z));
-			UnityRuntimeServices.Update(iterator1, cachedRouteWaypoint1);
-			cachedRouteWaypoint1.distanceToTarget = dist;
-			UnityRuntimeServices.Update(iterator1, cachedRouteWaypoint1);
+				new Vector2(closestWaypoint.transform.position.x,closestWaypoint.transform.position.z), 
+				new Vector2(waypoint.transform.position.x,waypoint.transform.position.z));
+			waypoint.distanceToTarget = dist;
 		}
 	}
 	
@@ -147,12 +122,9 @@ public class WaypointManager : MonoBehaviour
 	}
 	
 	public static void  revertMaterials (){
-		IEnumerator iterator = UnityRuntimeServices.GetEnumerator(waypoints);
-		while(iterator.MoveNext())
+		foreach(Waypoint waypoint in waypoints)
 		{	
-			Waypoint cachedRouteWaypoint = (Waypoint) RuntimeServices.Coerce(iterator.Current, typeof(Waypoint));
-			cachedRouteWaypoint.setInPath(false);
-			UnityRuntimeServices.Update(iterator, cachedRouteWaypoint);
+			waypoint.setInPath(false);
 		}
 	}
 }
