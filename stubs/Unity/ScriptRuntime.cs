@@ -1,12 +1,11 @@
 // Stand-in for the UnityScript and Boo runtime classes that the converted scripts call:
-// UnityScript.Lang.Array, UnityScript.Lang.UnityRuntimeServices, Boo.Lang.Runtime.RuntimeServices
+// UnityScript.Lang.Array, Boo.Lang.Runtime.RuntimeServices
 // and Boo.Lang.DuckTypedAttribute. Written for these scripts from what they need; only the members
 // they use are provided.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 
 namespace UnityScript.Lang
 {
@@ -170,116 +169,6 @@ namespace UnityScript.Lang
         {
             return items.ToArray().GetEnumerator();
         }
-
-        internal int Count
-        {
-            get { return items.Count; }
-        }
-
-        internal object[] Snapshot()
-        {
-            return items.ToArray();
-        }
-
-        internal object GetAt(int index)
-        {
-            return items[index];
-        }
-
-        internal void SetAt(int index, object value)
-        {
-            items[index] = value;
-        }
-    }
-
-    /// <summary>Helpers the UnityScript compiler emits for for-in loops.</summary>
-    public class UnityRuntimeServices
-    {
-        /// <summary>
-        /// Enumerates an Array (over a snapshot), a built-in array or any other enumerable. Null gives
-        /// an empty enumerator. The enumerator works with <see cref="Update"/>.
-        /// </summary>
-        public static IEnumerator GetEnumerator(object o)
-        {
-            if (o == null) return new SlotEnumerator(new object[0], null, null);
-            Array scriptArray = o as Array;
-            if (scriptArray != null) return new SlotEnumerator(scriptArray.Snapshot(), scriptArray, null);
-            global::System.Array builtin = o as global::System.Array;
-            if (builtin != null && builtin.Rank == 1) return new SlotEnumerator(null, null, builtin);
-            IEnumerable enumerable = o as IEnumerable;
-            if (enumerable != null) return enumerable.GetEnumerator();
-            IEnumerator enumerator = o as IEnumerator;
-            if (enumerator != null) return enumerator;
-            throw new ArgumentException("Cannot iterate over a " + o.GetType().FullName + ".", "o");
-        }
-
-        /// <summary>
-        /// Writes value back into the collection at the enumerator's current position. Does nothing
-        /// for enumerators that did not come from GetEnumerator over an Array or a built-in array.
-        /// </summary>
-        public static void Update(IEnumerator e, object value)
-        {
-            SlotEnumerator slots = e as SlotEnumerator;
-            if (slots != null) slots.Write(value);
-        }
-
-        /// <summary>Walks a snapshot of an Array, or a built-in array directly, by index.</summary>
-        class SlotEnumerator : IEnumerator
-        {
-            readonly object[] snapshot;
-            readonly Array owner;
-            readonly global::System.Array builtin;
-            int index = -1;
-
-            public SlotEnumerator(object[] snapshot, Array owner, global::System.Array builtin)
-            {
-                this.snapshot = snapshot;
-                this.owner = owner;
-                this.builtin = builtin;
-            }
-
-            int Length
-            {
-                get { return builtin != null ? builtin.Length : snapshot.Length; }
-            }
-
-            public bool MoveNext()
-            {
-                if (index < Length) index++;
-                return index < Length;
-            }
-
-            public object Current
-            {
-                get
-                {
-                    if (index < 0 || index >= Length) throw new InvalidOperationException("Enumeration has not started or has finished.");
-                    return builtin != null ? builtin.GetValue(builtin.GetLowerBound(0) + index) : snapshot[index];
-                }
-            }
-
-            public void Reset()
-            {
-                index = -1;
-            }
-
-            public void Write(object value)
-            {
-                if (index < 0 || index >= Length) return;
-                if (builtin != null)
-                {
-                    Type elementType = builtin.GetType().GetElementType();
-                    bool fits = value == null ? !elementType.IsValueType : elementType.IsInstanceOfType(value);
-                    if (fits) builtin.SetValue(value, builtin.GetLowerBound(0) + index);
-                    return;
-                }
-                // The Array may have changed since the snapshot; write only while its slot still holds
-                // the element this enumerator handed out.
-                if (owner != null && index < owner.Count && ReferenceEquals(owner.GetAt(index), snapshot[index]))
-                    owner.SetAt(index, value);
-                snapshot[index] = value;
-            }
-        }
     }
 }
 
@@ -310,26 +199,11 @@ namespace Boo.Lang.Runtime
             return a.Equals(b);
         }
 
-        /// <summary>Boo's + on untyped values: numbers add, anything else is joined as text.</summary>
-        public static object op_Addition(object a, object b)
-        {
-            if (IsNumeric(a) && IsNumeric(b)) return InvokeBinaryOperator("op_Addition", a, b);
-            return ToText(a) + ToText(b);
-        }
-
         public static object Coerce(object value, Type toType)
         {
             if (value == null || toType.IsInstanceOfType(value)) return value;
             if (IsNumeric(value)) return Convert.ChangeType(value, toType, CultureInfo.InvariantCulture);
             throw new InvalidCastException("Cannot cast " + value.GetType().FullName + " to " + toType.FullName + ".");
-        }
-
-        /// <summary>Reads a public instance property or field by name.</summary>
-        public static object GetProperty(object target, string name)
-        {
-            PropertyInfo property = target.GetType().GetProperty(name);
-            if (property != null) return property.GetValue(target, null);
-            return target.GetType().GetField(name).GetValue(target);
         }
 
         /// <summary>Arithmetic on boxed numbers: int when both sides are int, double otherwise.</summary>
@@ -356,12 +230,5 @@ namespace Boo.Lang.Runtime
         }
 
         static double ToDouble(object o) { return Convert.ToDouble(o, CultureInfo.InvariantCulture); }
-
-        static string ToText(object o)
-        {
-            if (o == null) return "";
-            if (IsNumeric(o)) return ((IFormattable)o).ToString(null, CultureInfo.InvariantCulture);
-            return o.ToString();
-        }
     }
 }
