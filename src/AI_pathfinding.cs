@@ -279,8 +279,7 @@ public class AI_pathfinding : MonoBehaviour
 			if ( i  ==  0 )
 			{
 				Debug.LogWarning("Found End");
-				var  temp  =  new Array();
-				temp  =  new Array((currentPath.points as  System.Collections.IEnumerable));
+				var  temp  =  new Array((currentPath.points as  System.Collections.IEnumerable));
 				temp.Add(moveNext[i]);
 				currentPath.points  =  (Vector3[])temp.ToBuiltin(typeof(Vector3));
 				currentPath.complete  =  true;
@@ -491,8 +490,7 @@ public class AI_pathfinding : MonoBehaviour
 	}
 	else
 	{
-		var  temp  =  new Array();
-		temp  =  new Array((currentPath.points as  System.Collections.IEnumerable));
+		var  temp  =  new Array((currentPath.points as  System.Collections.IEnumerable));
 		temp.Add(end);
 		currentPath.points  =  (Vector3[])temp.ToBuiltin(typeof(Vector3));
 		currentPath.complete  =  true;

@@ -41,7 +41,6 @@ public class AStar : MonoBehaviour
     
         Bounds cubeMeshBounds = baseCube.bounds;
         float cubeX = cubeMeshBounds.size.x;
-        float cubeZ = cubeMeshBounds.size.z;
         this.cubeX = cubeX;
 
         // Converts world units to grid cells. With a cube 1 unit wide, mapScaled is 1 / 2.6 ≈
@@ -298,7 +297,6 @@ public class AStar : MonoBehaviour
     /// </summary>
     public AStarNode getNode(Vector2 pos, bool walkable) 
     {
-      AStarNode nodeToUse = null;
       float value;
       float distance = -1;
       AStarNode node = null;
@@ -322,13 +320,8 @@ public class AStar : MonoBehaviour
     
     public AStarNode getFarthestNode(Vector2 pos, bool walkable) 
     {
-      AStarNode nodeToUse = null;
-      float value;
-      float distance = -1;
       AStarNode node = null;
 
-      Vector2 posToUse = pos * mapScaled;
-      
       // The integer overload of Random.Range excludes its upper bound, so the last entry of
       // walkableMap is never picked. pos matters only in the fallback.
       int i = UnityEngine.Random.Range(0, walkableMap.length - 1);
@@ -494,10 +487,8 @@ public class AStar : MonoBehaviour
     /// </summary>
     private static bool hasElement(UnityScript.Lang.Array a, System.Object e)
     { 
-      System.Object i;
-      foreach (System.Object i_loopVariable in a)
+      foreach (System.Object i in a)
       {
-          i = i_loopVariable;
           if (i == e) return true;
       }
       return false;

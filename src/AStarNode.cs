@@ -47,6 +47,6 @@ public class AStarNode
     public string toString()
     {
         // Formats as "x y", e.g. "3 7".
-        return (((object)x)+" "+((object)y));
+        return x + " " + y;
     }
 }

@@ -14,7 +14,7 @@ public class EndGameTimeout : MonoBehaviour
 
     public void OnGUI()
     {
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((int)0, (int)0, (int)UnityEngine.Screen.width, (int)UnityEngine.Screen.height), (UnityEngine.Texture)this.scoreBoard);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height), this.scoreBoard);
     }
 
     public void callEnd()

@@ -34,7 +34,7 @@ public class FadeScript : MonoBehaviour
         {
             GUI.depth = -10000;
             GUI.color = new Color(1, 1, 1, (float)this.myAlpha);
-            GUI.DrawTexture(new Rect((int)0, (int)0, Screen.width, Screen.height), this.fadeTexture);
+            GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), this.fadeTexture);
 
             if (showTxt)
             {
@@ -54,13 +54,13 @@ public class FadeScript : MonoBehaviour
         this.showTxt = showText;
         // Cancels any running fade so the in and out tickers never run together.
         CancelInvoke();
-        this.InvokeRepeating("fadeOutTick", (float)0, (float)0.01);
+        this.InvokeRepeating("fadeOutTick", 0, 0.01f);
     }
 
     public void fadeIn()
     {
         this.CancelInvoke();
-        this.InvokeRepeating("fadeInTick", (float)0, (float)0.01);
+        this.InvokeRepeating("fadeInTick", 0, 0.01f);
     }
 
     public void fadeInTick()

@@ -27,7 +27,7 @@ public class GotoEndGameScript : MonoBehaviour
         color.a = this.myAlpha;
         GUI.color = color;
 
-        GUI.DrawTexture(new Rect((int)0, (int)0, Screen.width, Screen.height), this.bgTexture);
+        GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), this.bgTexture);
         if (GameManager.multiplayer)
             GUI.Label(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 50, 300, 40), "Player " + GameManager.currentPlayer, label);
         

@@ -164,12 +164,11 @@ public class LevelStatsGUI : MonoBehaviour
 
     public void OnGUI()
     {
-        LevelStatsGUI self = this;
-        if (this.realTimeUpdate) self.updateStats();
+        if (this.realTimeUpdate) this.updateStats();
         if (showGameCompleteScreen)
         {
             // The completion screen fades in with the inner panel's alpha.
-            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((int)0, (int)0, (int)UnityEngine.Screen.width, (int)UnityEngine.Screen.height), this.gameCompleteScreen, UnityEngine.ScaleMode.StretchToFill, true, (float)innerBackgroundAlpha);
+            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height), this.gameCompleteScreen, UnityEngine.ScaleMode.StretchToFill, true, (float)innerBackgroundAlpha);
 
         }
 
@@ -187,32 +186,32 @@ public class LevelStatsGUI : MonoBehaviour
         double hPosStat = this.statHPos + (blackLetterBoxWidth / this._hScale);
         double hPosTitle = this.titlePos.x + (blackLetterBoxWidth / this._hScale);
         // The backdrop is tinted black, so its alpha sets how dark the screen gets.
-        UnityEngine.GUI.color = new UnityEngine.Color((float)0, (float)0, (float)0, (float)outerBackgroundAlpha);
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((int)0, (int)0, (int)UnityEngine.Screen.width, (int)UnityEngine.Screen.height), this.outerBackgroundTexture);
+        UnityEngine.GUI.color = new UnityEngine.Color(0, 0, 0, (float)outerBackgroundAlpha);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height), this.outerBackgroundTexture);
         UnityEngine.GUI.color = new UnityEngine.Color(1, 1, 1, (float)innerBackgroundAlpha);
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)blackLetterBoxWidth, 0, (float)gameScreenWidth, (int)UnityEngine.Screen.height), this.innerBackgroundTexture);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)blackLetterBoxWidth, 0, (float)gameScreenWidth, UnityEngine.Screen.height), this.innerBackgroundTexture);
 
-        UnityEngine.GUI.color = new UnityEngine.Color((float)1, (float)1, (float)1, (float)this._textAlpha);
+        UnityEngine.GUI.color = new UnityEngine.Color(1, 1, 1, (float)this._textAlpha);
         // Scaling applies only to the labels drawn after this. The backgrounds above use raw
         // pixels.
-        UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.Scale(new UnityEngine.Vector3((float)this._hScale, (float)this._hScale, (float)1));
+        UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.Scale(new UnityEngine.Vector3((float)this._hScale, (float)this._hScale, 1));
 
 
         _titleString = "Player " + _currentPlayer;
-        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosTitle, titlePos.y - 60, (int)800, (int)50), _titleString, titleStyle);
+        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosTitle, titlePos.y - 60, 800, 50), _titleString, titleStyle);
         // titleStyle is shared between lines. The status line draws in white, and the red set
         // below colours the next frame's player title.
         titleStyle.normal.textColor = new UnityEngine.Color(1, 1, 1, 1);
-        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosTitle, titlePos.y, (int)800, (int)50), _levelStatusString, titleStyle);
+        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosTitle, titlePos.y, 800, 50), _levelStatusString, titleStyle);
         titleStyle.normal.textColor = new UnityEngine.Color(1, 0, 0, 1);
-        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPos, (float)this.statVPos, (int)300, (int)30), "Score", labelStyle);
-        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosStat, (float)this.statVPos, (int)300, (int)30), _currentScore, statStyle);
-        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPos, (float)(this.statVPos + this.lineHeight * 1), (int)300, (int)30), "Shots Fired", labelStyle);
-        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosStat, (float)(this.statVPos + this.lineHeight * 1), (int)300, (int)30), _shotsFired, statStyle);
-        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPos, (float)(this.statVPos + this.lineHeight * 2), (int)400, (int)30), "Enemies Destroyed", labelStyle);
-        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosStat, (float)(this.statVPos + this.lineHeight * 2), (int)400, (int)30), _recognizersDestroyed, statStyle);
-        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPos, (float)(this.statVPos + this.lineHeight * 3), (int)300, (int)30), "Hit - Miss Ratio", labelStyle);
-        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosStat, (float)(this.statVPos + this.lineHeight * 3), (int)300, (int)30), _hitMissRatio, statStyle);
+        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPos, (float)this.statVPos, 300, 30), "Score", labelStyle);
+        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosStat, (float)this.statVPos, 300, 30), _currentScore, statStyle);
+        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPos, (float)(this.statVPos + this.lineHeight * 1), 300, 30), "Shots Fired", labelStyle);
+        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosStat, (float)(this.statVPos + this.lineHeight * 1), 300, 30), _shotsFired, statStyle);
+        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPos, (float)(this.statVPos + this.lineHeight * 2), 400, 30), "Enemies Destroyed", labelStyle);
+        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosStat, (float)(this.statVPos + this.lineHeight * 2), 400, 30), _recognizersDestroyed, statStyle);
+        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPos, (float)(this.statVPos + this.lineHeight * 3), 300, 30), "Hit - Miss Ratio", labelStyle);
+        UnityEngine.GUI.Label(new UnityEngine.Rect((float)hPosStat, (float)(this.statVPos + this.lineHeight * 3), 300, 30), _hitMissRatio, statStyle);
     }
 
 }

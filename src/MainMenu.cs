@@ -103,10 +103,9 @@ public class MainMenu : MonoBehaviour
 				// OnGUI runs; alpha keeps falling below zero.
 				myAlpha -= 0.01f;
 			}
-			double tmp = myAlpha;
 			Color tmpColor = GUI.color;
 			
-			tmpColor.a = (float)tmp;
+			tmpColor.a = (float)myAlpha;
 			GUI.color = tmpColor;
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height),introLogo);
 		}

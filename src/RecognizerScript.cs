@@ -289,11 +289,9 @@ public class RecognizerScript : MonoBehaviour
         // Destroyers are pinned to their spawn height after physics has moved them.
         if (isDestroyer)
         {
-            double newY;
-            newY = this.targetY;
             UnityEngine.Vector3 transformPosition;
             transformPosition = transform.position;
-            transformPosition.y = ((float) newY);
+            transformPosition.y = ((float) targetY);
             transform.position = transformPosition;
         }
     }

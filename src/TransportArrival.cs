@@ -7,7 +7,6 @@ public class TransportArrival : MonoBehaviour
 	public double scaleSpeed = 2f;
 			
 	public void  Update (){
-		float f;
 		// Shrinks z by scaleSpeed per second and destroys the object once z goes below zero.
 		double d = transform.localScale.z - Time.deltaTime*scaleSpeed;
 		Vector3 v = transform.localScale;

@@ -44,7 +44,7 @@ public class TransportPad : MonoBehaviour
             this.tank = other.gameObject;
             // The jump happens 1.5 s after entry unless the tank leaves first, because
             // OnTriggerExit cancels it.
-            this.Invoke("transportTank", (float)1.5);
+            this.Invoke("transportTank", 1.5f);
             // Saved so the zoom can be rebuilt from, and restored to, the unscaled projection. While
             // an earlier zoom still unwinds, the camera holds a scaled one, so the saved one stays.
             if (this.transportElapsedTime <= 0) this.originalProjection = UnityEngine.Camera.main.projectionMatrix;
@@ -74,7 +74,7 @@ public class TransportPad : MonoBehaviour
         tank.transform.position = new Vector3((float)(node.x / this.mapScaled), this.tank.transform.position.y, (float)(node.y / this.mapScaled));
         ((UnityEngine.AudioSource) this.GetComponent(typeof(UnityEngine.AudioSource))).PlayOneShot(this.transportSuccessSound);
 
-        UnityEngine.Object.Instantiate(this.arrivalEffect, new UnityEngine.Vector3(this.tank.transform.position.x, (this.tank.transform.position.y - 2), this.tank.transform.position.z), UnityEngine.Quaternion.Euler((float)270, (float)0, (float)0));
+        UnityEngine.Object.Instantiate(this.arrivalEffect, new UnityEngine.Vector3(this.tank.transform.position.x, (this.tank.transform.position.y - 2), this.tank.transform.position.z), UnityEngine.Quaternion.Euler(270, 0, 0));
 
     }
 
@@ -99,7 +99,7 @@ public class TransportPad : MonoBehaviour
             this.viewScale = UnityEngine.Mathf.SmoothStep(1, (float)this.maxViewScale, (float)(this.transportElapsedTime / this.transportTriggerTime));
             // The scale is always applied to the saved projection, never the current one, so it
             // does not compound from frame to frame.
-            UnityEngine.Camera.main.projectionMatrix = (UnityEngine.Matrix4x4.Scale(new UnityEngine.Vector3((float)(1), (float)this.viewScale, (float)(1))) * this.p);
+            UnityEngine.Camera.main.projectionMatrix = (UnityEngine.Matrix4x4.Scale(new UnityEngine.Vector3(1, (float)this.viewScale, 1)) * this.p);
         }
         else if (this.transportElapsedTime > 0)
         {
@@ -111,7 +111,7 @@ public class TransportPad : MonoBehaviour
             this.blurAmt -= Time.deltaTime * 4;
             this.blur.iterations =((int) this.blurAmt);
             this.blur.blurSpread = (float)(0.6f - (this.blurAmt * 0.25f));
-            UnityEngine.Camera.main.projectionMatrix = (UnityEngine.Matrix4x4.Scale(new UnityEngine.Vector3((float)(1), (float)this.viewScale, (float)(1))) * this.p);
+            UnityEngine.Camera.main.projectionMatrix = (UnityEngine.Matrix4x4.Scale(new UnityEngine.Vector3(1, (float)this.viewScale, 1)) * this.p);
         }
         else if (this.enableEffect)
         {

@@ -26,7 +26,7 @@ public class TurretScript : MonoBehaviour
         this.turretGun = this.transform.Find("Turret_Gun");
         // Line of sight is rechecked every 2 s rather than every frame, so tracking can start or
         // stop up to 2 s late.
-        this.InvokeRepeating("checkForSight", 0, (float)2.0);
+        this.InvokeRepeating("checkForSight", 0, 2.0f);
     }
 
     public void OnCollisionEnter(UnityEngine.Collision collision)
@@ -36,7 +36,7 @@ public class TurretScript : MonoBehaviour
             // Hits after the level is complete give neither damage nor score.
             if (LevelManager.levelComplete) return;
             GameObject novaClone =(GameObject) UnityEngine.Object.Instantiate(this.hitEffect, collision.contacts[0].point, Quaternion.identity);
-            ((Transform) novaClone.transform).rotation = Quaternion.FromToRotation(Vector3.up, UnityEngine.Camera.main.transform.position - ((Transform) novaClone.transform).position);
+            novaClone.transform.rotation = Quaternion.FromToRotation(Vector3.up, UnityEngine.Camera.main.transform.position - novaClone.transform.position);
             UnityEngine.Object.Destroy(novaClone, 1);
             // One hit adds 1.5, which is already over the 1.0 threshold, so a single projectile
             // destroys the turret.
@@ -69,7 +69,7 @@ public class TurretScript : MonoBehaviour
             // Fires only once the cooldown has passed and the gun points within 35 degrees of the
             // tank.
             if (UnityEngine.Time.time > this.lastShot && UnityEngine.Vector3.Angle(this.turretGun.forward, relativePos) < 35)
-                ((TurretScript)this).shootGun();
+                this.shootGun();
         }
     }
 
@@ -79,7 +79,7 @@ public class TurretScript : MonoBehaviour
         // This mask covers every layer except layer 2, which Unity reserves as Ignore Raycast.
         int layerMask = (1 << 2);
         layerMask = ~layerMask;
-        if (UnityEngine.Physics.Raycast((UnityEngine.Vector3)this.turretGun.position, (UnityEngine.Vector3)this.turretGun.forward, out hit, UnityEngine.Mathf.Infinity, layerMask))
+        if (UnityEngine.Physics.Raycast(this.turretGun.position, this.turretGun.forward, out hit, UnityEngine.Mathf.Infinity, layerMask))
         {
             // A wall in the firing line, or no hit at all, cancels the shot.
             if (hit.collider.gameObject.tag == "Wall") return;
@@ -95,7 +95,7 @@ public class TurretScript : MonoBehaviour
         newBullet.shootAtTank = true;
 
         // Stops the new projectile from colliding with its own turret.
-        UnityEngine.Physics.IgnoreCollision(((UnityEngine.Collider)clone.collider), ((UnityEngine.Collider)this.collider));
+        UnityEngine.Physics.IgnoreCollision(clone.collider, this.collider);
         // Moves the projectile 0.75 units forward along its own aim so it starts ahead of the
         // barrel.
         clone.transform.Translate(UnityEngine.Vector3.forward * 0.75f, Space.Self);
@@ -120,7 +120,7 @@ public class TurretScript : MonoBehaviour
         int layerMask = (1 << 2);
         layerMask = ~layerMask;
         // The tank counts as seen only if it is the first collider on the line.
-        if (UnityEngine.Physics.Linecast(((Transform)this.transform).position, ((UnityEngine.GameObject) this.target).transform.position, out this.hit, layerMask))
+        if (UnityEngine.Physics.Linecast(this.transform.position, this.target.transform.position, out this.hit, layerMask))
             return this.hit.collider.gameObject == this.target;
         return false;
     }

@@ -12,8 +12,8 @@ public class fps : MonoBehaviour {
 				
 				yield return new WaitForSeconds (0.1f);
 			// Samples the instantaneous frame rate from one frame only, not an average.
-			frameRate = (int)((((1/Time.deltaTime))));
-			this.label = "FPS :" + Mathf.Round((float)frameRate);
+			frameRate = (int)(1/Time.deltaTime);
+			this.label = "FPS :" + Mathf.Round(frameRate);
 			}
 			else{
 				// Any time scale other than 1 counts as paused.
