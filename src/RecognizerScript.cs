@@ -18,7 +18,7 @@ public class RecognizerScript : MonoBehaviour
     /// Static, so every non-destroyer shares one speed. Each kill adds SPEED_INCREASE, e.g. 100.15
     /// becomes 120.15 after one kill, and Start resets it to START_SPEED.
     /// </summary>
-    public static double speed = 100.15f;
+    public static double speed = START_SPEED;
     public static string ASTAR = "astar";
     public static string CHASE = "chase";
     public static string DIRECTIONAL = "directional";

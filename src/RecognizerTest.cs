@@ -14,7 +14,7 @@ public class RecognizerTest : MonoBehaviour
 {
 	public static double START_SPEED = 100.15f;
 	public static double SPEED_INCREASE = 20f;
-	public static double speed = 100.15f;
+	public static double speed = START_SPEED;
 	public static string ASTAR = "astar";
 	public static string CHASE = "chase";
 	public static string DIRECTIONAL = "directional";
