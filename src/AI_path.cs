@@ -56,7 +56,6 @@ public class AI_path : MonoBehaviour
 		}
 		
 		RaycastHit[] hits = null;
-		RaycastHit hit;
 		Vector3 dir = pos-fpos;
 		hits = Physics.RaycastAll(fpos,dir,dir.magnitude,mask);
 		

@@ -154,7 +154,6 @@ public class AStar : MonoBehaviour
 
       bool found = false;
       int i = 0;
-      float lastTime = Time.time;
       
       while (!found)
       {
@@ -234,16 +233,12 @@ public class AStar : MonoBehaviour
       if (found)
       {
         solution = new UnityScript.Lang.Array();
-        AStarNode ultimate = currentNode;
         AStarNode last = currentNode;
         
         // Grid to world is the inverse of mapScaled, and grid y becomes world z. Cell 5 with
         // mapScaled 0.385 gives world 13.
         solution.push(new Vector3(currentNode.x / mapScaled, 0, currentNode.y / mapScaled));
         
-        bool broken = false;
-        bool brokenWall = false;
-
         int j = 0;
         // Walks back from the goal and keeps only turning points. Parents that share an x or y
         // with the last kept point lie on the same straight run and are skipped. The resulting

@@ -39,8 +39,7 @@ public class GotoEndGameScript : MonoBehaviour
    {
    	var lmanager = GameObject.Find("LevelManager");
    	LevelManager lm = ((LevelManager)lmanager.GetComponent(typeof(LevelManager)));
-   	var endeobject = lm.endStatsPrefab;
-   	UnityEngine.Object.Instantiate(endeobject, new Vector3(0,0,0), Quaternion.identity);
+   	UnityEngine.Object.Instantiate(lm.endStatsPrefab, new Vector3(0,0,0), Quaternion.identity);
    }
 
     public void endGame()
